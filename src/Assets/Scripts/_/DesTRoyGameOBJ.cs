@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class DesTRoyGameOBJ : MonoBehaviour
+{
+    public void DesTRoy()
+    {
+        Destroy(gameObject);
+    }
+}

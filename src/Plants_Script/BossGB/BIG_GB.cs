@@ -1,0 +1,59 @@
+using UnityEngine;
+
+public class GasterBluster : MonoBehaviour
+{
+    public AudioClip Ready;
+    public AudioClip ShootSound;
+
+    public GameObject Fire;
+
+    bool A;
+    bool IsAtalas;
+
+    // Start is called before the first frame update
+    void Start()
+    {
+        SoundManager.Instance.audioSource.PlayOneShot(Ready);
+        if(UnityEngine.SceneManagement.SceneManager.GetActiveScene().name== "Atalas")
+        {
+            IsAtalas = true;
+        }
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        if (A == true)
+        {
+            //移动射击
+            if(IsAtalas == false)
+            {
+                transform.Translate(14 * Time.deltaTime, 0, 0, Space.World);
+
+            }
+            else
+            {
+                transform.Translate(-14 * Time.deltaTime, 0, 0, Space.World);
+
+            }
+        }
+        if(transform.position.x >70)
+        {
+            Destroy(this.gameObject);
+        }
+    }
+    public void Shoot()
+    {
+        SoundManager.Instance.audioSource.PlayOneShot(ShootSound);
+        Fire.SetActive(true);
+        A = true;
+    }
+    //摄像机震动
+    public void CameraShake()
+    {
+        CameraMove.instance.IsCameraShake = true;
+    }
+
+
+
+}
