@@ -1,0 +1,22 @@
+using UnityEngine;
+
+public class LoseUI : MonoBehaviour
+{
+    public static LoseUI instance;
+
+    public bool IsLose;//怪物进家了
+    public GameObject LosePanel;
+
+    void Awake()
+    {
+        instance = this;
+    }
+
+    void Update()
+    {
+        if (IsLose)
+        {
+            LosePanel.SetActive(true);
+        }
+    }
+}

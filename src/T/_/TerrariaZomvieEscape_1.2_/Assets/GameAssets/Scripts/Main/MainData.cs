@@ -1,0 +1,6 @@
+//MainSystem的存档数据
+[System.Serializable]
+public class MainData
+{
+    public bool IsSlimPlayer;
+}
