@@ -17,6 +17,34 @@ public abstract class GameTest : IDisposable
         Engine.Reset();
     }
 
+    // A click of a mouse button held for one frame, as the EventSystem sees it.
+    protected static void Click(int button = 0)
+    {
+        Input.SetMouseButton(button, true);
+        Engine.Step();
+        Input.SetMouseButton(button, false);
+    }
+
+    // A key pressed for one frame.
+    protected static void Press(KeyCode key)
+    {
+        Input.SetKey(key, true);
+        Engine.Step();
+        Input.SetKey(key, false);
+    }
+
+    // The screen point where Camera.main sees a world point, to put the mouse over it.
+    protected static Vector3 ScreenPointOf(Vector3 world)
+    {
+        Transform cam = Camera.main.transform;
+        Vector3 d = world - cam.position;
+        float depth = Vector3.Dot(d, cam.forward);
+        float tan = (float)Math.Tan(Camera.main.fieldOfView * Mathf.Deg2Rad / 2);
+        float aspect = (float)Screen.width / Screen.height;
+        return new Vector3((Vector3.Dot(d, cam.right) / depth / (tan * aspect) + 1) / 2 * Screen.width,
+            (Vector3.Dot(d, cam.up) / depth / tan + 1) / 2 * Screen.height, 0);
+    }
+
     public void Dispose()
     {
         Assert.Empty(Engine.Exceptions);
