@@ -93,8 +93,8 @@ namespace UnityEngine
         public const int DefaultRaycastLayers = ~(1 << 2);
         internal static readonly HashSet<(Collider, Collider)> contacts = new HashSet<(Collider, Collider)>();
 
-        static List<Collider> ActiveColliders() => Engine.components
-            .OfType<Collider>().Where(c => c.enabled && !c.destroyed && c.gameObject.inScene && c.gameObject.activeInHierarchy).ToList();
+        static bool Active(Collider c) => c.enabled && !c.destroyed && c.gameObject.inScene && c.gameObject.activeInHierarchy;
+        static List<Collider> ActiveColliders() => Engine.components.OfType<Collider>().Where(Active).ToList();
 
         public static bool Raycast(Ray ray, out RaycastHit hitInfo) => Raycast(ray, out hitInfo, Mathf.Infinity, DefaultRaycastLayers);
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) => Raycast(ray, out hitInfo, maxDistance, DefaultRaycastLayers);
@@ -104,9 +104,9 @@ namespace UnityEngine
         {
             hitInfo = default;
             float best = float.PositiveInfinity;
-            foreach (var c in ActiveColliders())
+            foreach (var comp in Engine.components)
             {
-                if ((layerMask & (1 << c.gameObject.layer)) == 0) continue;
+                if (!(comp is Collider c) || (layerMask & (1 << c.gameObject.layer)) == 0 || !Active(c)) continue;
                 c.Bounds(out Vector3 min, out Vector3 max);
                 if (Entry(ray, min, max, out float t) && t <= maxDistance && t < best)
                 {
