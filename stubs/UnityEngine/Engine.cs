@@ -12,6 +12,7 @@ namespace UnityEngine
     {
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<Component> components = new List<Component>();
+        internal static readonly List<Collider> colliders = new List<Collider>();
         static readonly List<(MonoBehaviour target, string method, float due, long seq)> invokes = new List<(MonoBehaviour, string, float, long)>();
         static readonly List<(Object obj, float due)> destroys = new List<(Object, float)>();
         static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
@@ -34,6 +35,7 @@ namespace UnityEngine
             foreach (var c in components) c.destroyed = true;
             objects.Clear();
             components.Clear();
+            colliders.Clear();
             invokes.Clear();
             destroys.Clear();
             Physics.contacts.Clear();
@@ -172,7 +174,7 @@ namespace UnityEngine
             {
                 case GameObject go:
                     foreach (var child in go.transform.children.ToArray()) DestroyNow(child.gameObject);
-                    foreach (var c in go.components) { c.destroyed = true; components.Remove(c); }
+                    foreach (var c in go.components) Remove(c);
                     go.destroyed = true;
                     go.transform.parentTransform?.children.Remove(go.transform);
                     objects.Remove(go);
@@ -181,14 +183,20 @@ namespace UnityEngine
                     Debug.LogException(new InvalidOperationException("Can't destroy Transform component of " + t.name));
                     break;
                 case Component c:
-                    c.destroyed = true;
+                    Remove(c);
                     c.go.components.Remove(c);
-                    components.Remove(c);
                     break;
                 default:
                     obj.destroyed = true;
                     break;
             }
+        }
+
+        static void Remove(Component c)
+        {
+            c.destroyed = true;
+            components.Remove(c);
+            if (c is Collider collider) colliders.Remove(collider);
         }
 
         internal static Component AddComponent(GameObject go, Type type)

@@ -55,6 +55,7 @@ namespace UnityEngine
             c.go = this;
             components.Add(c);
             Engine.components.Add(c);
+            if (c is Collider collider) Engine.colliders.Add(collider);
         }
 
         public Transform transform => (Transform)components[0];

@@ -94,7 +94,7 @@ namespace UnityEngine
         internal static readonly HashSet<(Collider, Collider)> contacts = new HashSet<(Collider, Collider)>();
 
         static bool Active(Collider c) => c.enabled && !c.destroyed && c.gameObject.inScene && c.gameObject.activeInHierarchy;
-        static List<Collider> ActiveColliders() => Engine.components.OfType<Collider>().Where(Active).ToList();
+        static List<Collider> ActiveColliders() => Engine.colliders.Where(Active).ToList();
 
         public static bool Raycast(Ray ray, out RaycastHit hitInfo) => Raycast(ray, out hitInfo, Mathf.Infinity, DefaultRaycastLayers);
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) => Raycast(ray, out hitInfo, maxDistance, DefaultRaycastLayers);
@@ -104,9 +104,9 @@ namespace UnityEngine
         {
             hitInfo = default;
             float best = float.PositiveInfinity;
-            foreach (var comp in Engine.components)
+            foreach (var c in Engine.colliders)
             {
-                if (!(comp is Collider c) || (layerMask & (1 << c.gameObject.layer)) == 0 || !Active(c)) continue;
+                if ((layerMask & (1 << c.gameObject.layer)) == 0 || !Active(c)) continue;
                 c.Bounds(out Vector3 min, out Vector3 max);
                 if (Entry(ray, min, max, out float t) && t <= maxDistance && t < best)
                 {
