@@ -233,7 +233,7 @@ public class Level
         info.NameText = Child<Text>(info.Panel, "Name");
         info.DescriptionText = Child<Text>(info.Panel, "Description");
         var open = Child<OpenBagButton>(managers, "OpenBagButton");
-        open.Bag = ui;
+        open.Bag = Child(ui, "Window");
         open.OpenBag = true;
     }
 

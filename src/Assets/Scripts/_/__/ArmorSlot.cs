@@ -75,6 +75,7 @@ public class ArmorSlot : MonoBehaviour,IPointerEnterHandler,IPointerExitHandler
             info = new ItemInformation();
             image.sprite = DefaultSprite;
             Player_Item.Instance.ClenArmor((int)Type);
+            Player_Item.Instance.GoldCount[(int)Type] = 0;
         }
     }
 
