@@ -149,19 +149,22 @@ namespace UnityEngine
             var colliders = ActiveColliders();
             var boxes = colliders.Select(c => { c.Bounds(out var min, out var max); return (c, min, max, rb: c.attachedRigidbody); }).ToList();
             var now = new HashSet<(Collider, Collider)>();
+            // Each pair has a body; it is kept in creation order so that it stays the same pair from step to step.
             for (int i = 0; i < boxes.Count; i++)
             {
-                for (int j = i + 1; j < boxes.Count; j++)
+                var a = boxes[i];
+                if (a.rb == null) continue;
+                for (int j = 0; j < boxes.Count; j++)
                 {
-                    var a = boxes[i];
                     var b = boxes[j];
-                    if (a.rb == null && b.rb == null || a.rb != null && a.rb == b.rb) continue;
+                    if (j == i || b.rb != null && j < i || a.rb == b.rb) continue;
                     if (a.min.x < b.max.x && b.min.x < a.max.x && a.min.y < b.max.y && b.min.y < a.max.y && a.min.z < b.max.z && b.min.z < a.max.z)
-                        now.Add((a.c, b.c));
+                        now.Add(i < j ? (a.c, b.c) : (b.c, a.c));
                 }
             }
+            var active = new HashSet<Collider>(colliders);
             foreach (var pair in now.Where(p => !contacts.Contains(p)).ToList()) Send(pair, "Enter");
-            foreach (var pair in contacts.Where(p => !now.Contains(p) && colliders.Contains(p.Item1) && colliders.Contains(p.Item2)).ToList())
+            foreach (var pair in contacts.Where(p => !now.Contains(p) && active.Contains(p.Item1) && active.Contains(p.Item2)).ToList())
                 Send(pair, "Exit");
             contacts.Clear();
             contacts.UnionWith(now);
