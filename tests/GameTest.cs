@@ -33,17 +33,7 @@ public abstract class GameTest : IDisposable
         Input.SetKey(key, false);
     }
 
-    // The screen point where Camera.main sees a world point, to put the mouse over it.
-    protected static Vector3 ScreenPointOf(Vector3 world)
-    {
-        Transform cam = Camera.main.transform;
-        Vector3 d = world - cam.position;
-        float depth = Vector3.Dot(d, cam.forward);
-        float tan = (float)Math.Tan(Camera.main.fieldOfView * Mathf.Deg2Rad / 2);
-        float aspect = (float)Screen.width / Screen.height;
-        return new Vector3((Vector3.Dot(d, cam.right) / depth / (tan * aspect) + 1) / 2 * Screen.width,
-            (Vector3.Dot(d, cam.up) / depth / tan + 1) / 2 * Screen.height, 0);
-    }
+    protected static Vector3 ScreenPointOf(Vector3 world) => Level.ScreenPointOf(world);
 
     public void Dispose()
     {
