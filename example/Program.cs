@@ -19,6 +19,7 @@ public static class Program
         level.spawner.MonsterValue = new[] { 1, 2 };
         level.spawner.AppearWave = new[] { 1, 2 };
         level.spawner.WaveValueTotal = new[] { 2, 4, 6 };
+        Setting.Instance.LevelNow = 2;
         Engine.Step();
 
         // The camera's opening animation: the card choice, then the start.
@@ -28,7 +29,7 @@ public static class Program
         level.cameraMove.ReadySetPlant();
         level.cameraMove.GameStart();
         Card card = level.cards.CardGroup.GetChild(0).GetComponent<Card>();
-        Console.WriteLine($"Level {UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex} starts with the {shroom.name} card ({card.SunConsume} sun), {SunManager.Instance.SunCount} sun.");
+        Console.WriteLine($"Level {UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex} (reached on this save) starts with the {shroom.name} card ({card.SunConsume} sun), {SunManager.Instance.SunCount} sun.");
 
         var lanes = new Queue<float>(new float[] { 12, 10, 14, 8, 16 });
         var health = new Dictionary<Enemy, int>();
