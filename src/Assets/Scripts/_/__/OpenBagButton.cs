@@ -24,7 +24,8 @@ public class OpenBagButton : MonoBehaviour
         {
             OpenBag = false;
         }
-        Bag.SetActive(OpenBag);
+        //关上时缩为0而不停用：拾取、快捷栏和弓箭要背包里的脚本一直运行
+        Bag.transform.localScale = OpenBag ? Vector3.one : Vector3.zero;
     }
 
     public void ButtonDown()
