@@ -76,47 +76,9 @@ public class Player_Steve : MonoBehaviour
             }
         }
 
-        //着火：5秒，每0.6秒1点伤害
-        if (IsOnFire)
-        {
-            FireTimer += Time.deltaTime;
-            if (FireTimer > 5)
-            {
-                IsOnFire = false;
-                FireTimer = 0;
-                OnFireTimer = 0;
-            }
-        }
-        if (IsOnFire)
-        {
-            OnFireTimer += Time.deltaTime;
-            if (OnFireTimer > 0.6f)
-            {
-                OnFireTimer = 0;
-                Hurt(1);
-            }
-        }
-
-        //凋零：5秒，每秒1点伤害
-        if (IsWitherEffected)
-        {
-            WitherTimer += Time.deltaTime;
-            if (WitherTimer > 5)
-            {
-                IsWitherEffected = false;
-                WitherTimer = 0;
-                OnWitherTimer = 0;
-            }
-        }
-        if (IsWitherEffected)
-        {
-            OnWitherTimer += Time.deltaTime;
-            if (OnWitherTimer > 1)
-            {
-                OnWitherTimer = 0;
-                Hurt(1);
-            }
-        }
+        //着火：5秒，每0.6秒1点伤害；凋零：5秒，每秒1点伤害
+        IsOnFire = Effect(IsOnFire, ref FireTimer, ref OnFireTimer, 0.6f);
+        IsWitherEffected = Effect(IsWitherEffected, ref WitherTimer, ref OnWitherTimer, 1);
 
         //朝向：攻击时朝向怪物，否则朝向移动方向
         if (AttackTimer > 0)
@@ -132,6 +94,29 @@ public class Player_Steve : MonoBehaviour
         {
             transform.forward = Vector3.Slerp(transform.forward, look, 7 * Time.deltaTime);
         }
+    }
+
+    //持续5秒的效果，每隔every秒扣1点血，结束时返回false
+    bool Effect(bool on, ref float timer, ref float tick, float every)
+    {
+        if (!on)
+        {
+            return false;
+        }
+        timer += Time.deltaTime;
+        if (timer > 5)
+        {
+            timer = 0;
+            tick = 0;
+            return false;
+        }
+        tick += Time.deltaTime;
+        if (tick > every)
+        {
+            tick = 0;
+            Hurt(1);
+        }
+        return true;
     }
 
     void FixedUpdate()
