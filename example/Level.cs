@@ -79,8 +79,9 @@ public class Level
         return always;
     }
 
-    // A level scene; buildIndex says which level it is (the Nether from 11 to 20).
-    public static Level Build(int buildIndex = 2, string sceneName = "Level2")
+    // A level scene; buildIndex says which level it is (the Nether from 11 to 20). A boss level makes its boss
+    // in the scene (boss) and holds it in LevelManager before the managers wake.
+    public static Level Build(int buildIndex = 2, string sceneName = "Level2", Func<Enemy> boss = null)
     {
         Engine.OpenScene(sceneName, buildIndex);
         var level = new Level();
@@ -135,6 +136,7 @@ public class Level
         level.Player(new Vector3(20, 5, 12));
         level.Inventory(managers);
         level.Cards(managers);
+        if (boss != null) { level.manager.IsBossFight = true; level.manager.BossEnemy = boss(); }
 
         rig.SetActive(true);
         managers.SetActive(true);

@@ -110,12 +110,13 @@ public class WaveTests : GameTest
     [Fact]
     public void A_boss_level_is_won_when_its_boss_dies()
     {
-        var level = Level.Build(10, "Level10");
-        var boss = Level.Monster("GiantZombie", 50);
-        boss.IsBoss = true;
-        boss.transform.position = new Vector3(4, 5, 12);
-        level.manager.IsBossFight = true;
-        level.manager.BossEnemy = Object.Instantiate(boss.gameObject).GetComponent<Enemy>();
+        var level = Level.Build(10, "Level10", () =>
+        {
+            var boss = Level.Monster("GiantZombie", 50);
+            boss.IsBoss = true;
+            boss.transform.position = new Vector3(4, 5, 12);
+            return Object.Instantiate(boss.gameObject).GetComponent<Enemy>();
+        });
         Engine.Step();
 
         level.manager.BossEnemy.Hurt(49);
