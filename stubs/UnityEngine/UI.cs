@@ -15,7 +15,8 @@ namespace UnityEngine.UI
         public enum Type { Simple, Filled }
         public enum FillMethod { Horizontal }
         public Sprite sprite;
-        public float fillAmount = 1;
+        [SerializeField] float m_FillAmount = 1;
+        public float fillAmount { get => m_FillAmount; set => m_FillAmount = Mathf.Clamp01(value); }
         public Type type;
         public FillMethod fillMethod;
     }
