@@ -148,7 +148,11 @@ public class Level
         level.Player(new Vector3(20, 5, 12));
         level.Inventory(managers);
         level.Cards(managers);
-        if (boss != null) { level.manager.IsBossFight = true; level.manager.BossEnemy = boss(); }
+        if (boss != null)
+        {
+            level.manager.IsBossFight = true;
+            level.manager.BossEnemy = boss();
+        }
 
         rig.SetActive(true);
         managers.SetActive(true);
@@ -246,6 +250,7 @@ public class Level
         info.Panel = Child(info.gameObject, "Panel");
         info.NameText = Child<Text>(info.Panel, "Name");
         info.DescriptionText = Child<Text>(info.Panel, "Description");
+        // The button opens and closes the bag's window; the slots' scripts keep running while it is shut.
         var open = Child<OpenBagButton>(managers, "OpenBagButton");
         open.Bag = Child(ui, "Window");
         open.OpenBag = true;
