@@ -81,6 +81,7 @@ public static class Program
         Console.WriteLine(level.manager.Win
             ? $"{Time.time,6:F1}s  won: {level.manager.MonsterKillCount} of {level.manager.MonsterSummonCount} monsters killed; LevelNow is now {Setting.Instance.LevelNow}"
             : $"{Time.time,6:F1}s  lost: a monster reached the house; LevelNow stays {Setting.Instance.LevelNow}");
+        Directory.Delete(Application.persistentDataPath, true);
     }
 
     static string Name(Enemy enemy) => enemy.name.Replace("(Clone)", "");
