@@ -202,7 +202,7 @@ namespace UnityEngine
         internal static Component AddComponent(GameObject go, Type type)
         {
             foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-                if (!go.components.Any(c => r.m_Type0.IsInstanceOfType(c))) AddComponent(go, r.m_Type0);
+                if (go.GetComponent(r.m_Type0) == null) AddComponent(go, r.m_Type0);
             var comp = (Component)Activator.CreateInstance(type, true);
             if (comp is RectTransform rect) ReplaceTransform(go, rect);
             else go.Attach(comp);
