@@ -68,7 +68,7 @@ public class Level
             (Vector3.Dot(d, cam.up) / depth / tan + 1) / 2 * Screen.height, 0);
     }
 
-    // The object kept across scenes: settings, sound, music and input.
+    // The object kept across scenes: settings, sound, music and input (the phone's attack button and joystick).
     public static GameObject Always()
     {
         var always = Inactive("Always", null, "Always");
@@ -83,6 +83,10 @@ public class Level
         var input = always.AddComponent<InputCenter>();
         input.InputButtonA = input.attackButton = Child(always, "AttackButton");
         input.InputButtonA.AddComponent<AttackButton>();
+        var stick = Child<Handler>(always, "Joystick");
+        stick.HandleTransform = Child(stick.gameObject, "Handle").transform;
+        stick.raduim = 1;
+        stick.radium2 = 40;
         input.curve = new AnimationCurve(new Keyframe(0, 0), new Keyframe(1, 1));
         var music = Child(always, "Music");
         music.tag = "MusicManager";

@@ -10,7 +10,7 @@ public class MusicManager : MonoBehaviour
 
     void Awake()
     {
-        instance = this;
+        if (instance == null) instance = this;
     }
 
     public void ChangeMusic(AudioClip clip)

@@ -30,7 +30,7 @@ public class SoundManager : MonoBehaviour
     public MusicManager musicManager;
     void Awake()
     {
-        Instance = this;
+        if (Instance == null) Instance = this;
     }
     void Start()
     {

@@ -76,7 +76,7 @@ public class MonsterTests : GameTest
     }
 
     // Job 18: each walker stops at a plant, hurts it through its attack (an animation event; a zombie bites by its
-    // AttackBox) and goes on when it is gone; it stops at the player and hurts him.
+    // AttackBox) and goes on when it is gone (below 0); it stops at the player and hurts him.
     [Fact]
     public void Each_walker_stops_at_a_plant_and_the_player_and_hurts_them()
     {
@@ -84,9 +84,9 @@ public class MonsterTests : GameTest
         Stand(level, 0, 20);
         var rows = new (string kind, float gap, int health, string attack)[]
         {
-            ("Zombie", 2.4f, 3, ""), ("Skeleton", 5, 4, "Shoot"), ("Piglin_Shoot", 7, 4, "Shoot"), ("Spider", 3, 4, "Attack"),
-            ("Zombiepig", 2.5f, 4, "Attack"), ("PigLIn", 2.5f, 4, "Attack"), ("HogLIn", 4, 500, "Attack"), ("Slime", 3, 4, "Attack"),
-            ("Enderman", 2.5f, 4, "Attack"), ("Wither", 2.5f, 4, "Attack"), ("BloodZombie", 2.5f, 12, "Attack"),
+            ("Zombie", 2.4f, 3, ""), ("Skeleton", 5, 3, "Shoot"), ("Piglin_Shoot", 7, 3, "Shoot"), ("Spider", 3, 3, "Attack"),
+            ("Zombiepig", 2.5f, 3, "Attack"), ("PigLIn", 2.5f, 3, "Attack"), ("HogLIn", 4, 499, "Attack"), ("Slime", 3, 3, "Attack"),
+            ("Enderman", 2.5f, 3, "Attack"), ("Wither", 2.5f, 3, "Attack"), ("BloodZombie", 2.5f, 12, "Attack"),
         };
         var spots = rows.Select((row, i) => new Vector3(i < 6 ? 12 : 20, 5, 8 + 2 * (i % 6))).ToArray();
         var plants = rows.Select((row, i) => Plant(spots[i].x, spots[i].z, row.health)).ToArray();
@@ -122,6 +122,15 @@ public class MonsterTests : GameTest
         int burning = level.steve.Health;
         Engine.Run(0.3f);
         Assert.Equal(burning - 1, level.steve.Health);
+
+        var plant = Plant(12, 10, 4); // bitten to 0 it stands till the next bite, then the zombie walks on
+        var zombie = new[] { Place(Mob("Zombie"), 10, 10) };
+        while (plant.Health > 0) Play(0.1f, zombie);
+        float at = zombie[0].transform.position.x;
+        Play(0.7f, zombie);
+        Assert.True(plant != null && at == zombie[0].transform.position.x);
+        Play(0.6f, zombie);
+        Assert.True(plant == null && zombie[0].transform.position.x > at + 0.2f);
     }
 
     // Job 18 rules: piglins spare a player in a gold helmet unless brute or hated (he hits them); a pigman he hits turns

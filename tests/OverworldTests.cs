@@ -46,7 +46,7 @@ public class OverworldTests : GameTest
         Assert.True(Near(fresh.transform.position, Vector3.zero));
     }
 
-    // Job 9: at LevelNow 3 the level 5 portal hides; the Nether one takes Steve after its first second only.
+    // Job 9: at LevelNow 3 the level 5 portal hides; the Nether one takes Steve after its first second only, and he walks there.
     [Fact]
     public void An_unlocked_portal_entered_after_its_first_second_loads_its_select_scene()
     {
@@ -65,6 +65,9 @@ public class OverworldTests : GameTest
         Assert.Equal("Select_Nether", SceneManager.GetActiveScene().name);
         Assert.Contains("\"ToWhichScene\":1", PlayerPrefs.GetString("Setting"));
         Assert.InRange(JsonUtility.FromJson<OverWorld_STEVE.PlayerData>(PlayerPrefs.GetString("PlayerMainWorld")).Pos.z, 0, 0.6f);
+        var there = Overworld("Select_Nether"); // the clock runs again there
+        Play(there, 0.5f);
+        Assert.True(there.transform.position.z < -1);
     }
 
     // Job 9: a tree shows its level UI near Steve, closes it as he goes and loads its level; AppearWhen; PortalAnim.
@@ -90,7 +93,7 @@ public class OverworldTests : GameTest
         Assert.Equal(5, SceneManager.GetActiveScene().buildIndex);
     }
 
-    // The overworld: ground (layer 9), options (MainSystem), Steve, his camera, the joystick.
+    // The overworld: ground (layer 9), options (MainSystem), Steve, his camera.
     static OverWorld_STEVE Overworld(string scene = "MainWorld")
     {
         Engine.OpenScene(scene, 1);
@@ -116,10 +119,6 @@ public class OverworldTests : GameTest
         steve.walksound_stone = Level.Clips("stone");
         var camera = new GameObject("Camera") { tag = "MainCamera" }.AddComponent<OverWorld_Camera>();
         camera.Zshift = 6;
-        var handler = new GameObject("Joystick").AddComponent<Handler>();
-        handler.HandleTransform = Level.Child(handler.gameObject, "Handle").transform;
-        handler.raduim = 1;
-        handler.radium2 = 40;
         return steve;
     }
 

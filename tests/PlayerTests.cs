@@ -64,6 +64,13 @@ public class PlayerTests : GameTest
         Hold(0.5f); // the diamond sword: 13 every 0.2 s
         Assert.Equal(14, level.hand.ItemID);
         Assert.Equal(94 - 3 * 13, mob.Health);
+        Engine.Run(8.9f); // held from about 10.5 s it still hits on each swing
+        mob.Health = 100;
+        Hold(1);
+        Assert.Equal(100 - 5 * 13, mob.Health);
+        steve.PowerPotion();
+        Hold(0.1f);
+        Assert.Equal(35 - 26, mob.Health);
     }
 
     [Fact]
@@ -174,8 +181,12 @@ public class PlayerTests : GameTest
         var block = Object.Instantiate(tnt);
         Hold(0.4f);
         Assert.Equal(2, block.GetComponent<Plants>().Health);
-        Hold(0.4f);
+        Hold(0.3f);
+        Assert.Equal(0, block.GetComponent<Plants>().Health); // it stands at 0
+        Hold(0.3f);
         Assert.True(block == null);
+        Assert.IsType<System.IndexOutOfRangeException>(Assert.Single(Engine.Exceptions)); // BlockBreak's stage 15 in its last frame
+        Engine.Exceptions.Clear();
     }
 
     [Fact]
@@ -277,6 +288,13 @@ public class PlayerTests : GameTest
         Assert.Equal(7, steve.ArmValue);
         Assert.True(level.hand.Armor[4].activeSelf);
         Assert.Equal(new[] { "Full", "Half" }, Sprites(bars));
+        steve.Hurt(1); // a hit that lands wears each piece worn
+        steve.IsInvincible = true;
+        steve.Hurt(1);
+        Engine.Step();
+        Assert.Equal((76, 111), (helmet.info.ItemDurable, chest.info.ItemDurable));
+        Assert.True(chest.DurableBar[1].activeSelf);
+        steve.IsInvincible = false;
 
         helmet.OnButtonDown();
         Engine.Step();
@@ -285,7 +303,8 @@ public class PlayerTests : GameTest
         Assert.Equal(5, steve.ArmValue);
         Assert.True(level.hand.IsGoldArm);
 
-        chest.info.ItemDurable = 0; // worn out
+        chest.info.ItemDurable = 1;
+        steve.Hurt(1); // worn out
         Engine.Run(0.04f);
         Assert.Equal(0, chest.info.ItemID);
         Assert.False(level.hand.Armor[4].activeSelf);
@@ -294,8 +313,26 @@ public class PlayerTests : GameTest
         Assert.False(piglin.PlayerWearGold);
     }
 
+    // Job 33: keys walk Steve at MoveSpeed with the Run animation, turning where he goes; with phone control the
+    // Always object's joystick walks him through InputCenter's curve.
     [Fact]
-    public void The_camera_follows_Steve_within_its_bounds_and_the_view_switch_goes_both_ways()
+    public void Steve_walks_the_level_by_keys_and_by_the_joystick()
+    {
+        Input.SetKey(KeyCode.A, true);
+        Engine.Run(1);
+        Near(new Vector3(5.5f, 0, 0), steve.GetComponent<Rigidbody>().velocity);
+        Near(Vector3.right, steve.transform.forward);
+        Assert.True(steve._anim.GetBool("Run"));
+        Input.SetKey(KeyCode.A, false);
+        InputCenter.instance.IsPhoneControll = true;
+        Handler.instance.OnPointerDown(new PointerEventData());
+        Handler.instance.OnDrag(new PointerEventData { position = new Vector2(0, 20) });
+        Engine.Run(1);
+        Near(new Vector3(0, 0, -2.75f), steve.GetComponent<Rigidbody>().velocity);
+        Near(new Vector3(0, 0, -1), steve.transform.forward);
+    }
+
+    static CameraShiftButton ShiftButton()
     {
         var shift = Hud<CameraShiftButton>("CameraShiftButton");
         shift.text = Level.Child<Text>(shift.gameObject, "Label");
@@ -303,6 +340,13 @@ public class PlayerTests : GameTest
         shift.Camera_Free = Level.Art("Camera_Free");
         shift.Camera_Fixed = Level.Art("Camera_Fixed");
         shift.gameObject.SetActive(true);
+        return shift;
+    }
+
+    [Fact]
+    public void The_camera_follows_Steve_within_its_bounds_and_the_view_switch_goes_both_ways()
+    {
+        var shift = ShiftButton();
         var adjust = level.cameraMove.GetComponent<CameraAdjust>();
         Engine.Step();
         level.cameraMove.GameStart();
@@ -329,5 +373,36 @@ public class PlayerTests : GameTest
         Assert.Equal("自由视角", shift.text.text);
         Assert.Equal(new[] { 4f, 20f, 8f, 16f }, new[] { adjust.xmin, adjust.xmax, adjust.ymin, adjust.ymax });
         Assert.Equal(2, SoundManager.Instance.audioSource.oneShots.FindAll(c => c == shift.ka).Count);
+    }
+
+    // Job 34: ResetP puts Steve back at StartPos. Job 35: the animation events that clips send do what they say.
+    [Fact]
+    public void ResetP_puts_Steve_back_and_animation_events_act()
+    {
+        var reset = new GameObject("ResetPlace").AddComponent<ResetPlace>();
+        reset.StartPos = new Vector3(16, 5, 10);
+        var shift = ShiftButton();
+        var clip = new GameObject("Clip");
+        var events = clip.AddComponent<AnimatorChangeState>();
+        events.animators = new[] { clip.AddComponent<Animator>(), Level.Child<Animator>(clip, "Him") };
+        events.gameObj = new[] { Level.Child(clip, "Sign"), Level.Child(clip, "Lamp") };
+        events.gameObj[0].SetActive(false);
+        var smoke = Level.Child<DesTRoyGameOBJ>(clip, "Smoke");
+        var sounds = Level.Clips("event");
+        Engine.Step();
+        steve.transform.position = new Vector3(4, 5, 4);
+        reset.ResetP();
+        Near(reset.StartPos, steve.transform.position);
+
+        foreach (var (name, value) in new (string, object)[] { ("HimOut", null), ("SetObjActive", 0), ("SetObjFalse", 1),
+                     ("FixedCamearaView", null), ("PlaySound", sounds[0]), ("CameraShake", sounds[1]) })
+            clip.SendMessage(name, value);
+        Assert.True(events.animators[1].GetBool("IsGo") && events.gameObj[0].activeSelf && !events.gameObj[1].activeSelf);
+        Assert.True(shift.IsFixedCameraView && level.camera.fieldOfView == 46 && level.cameraMove.IsCameraShake);
+        Assert.Equal(sounds, SoundManager.Instance.audioSource.oneShots.GetRange(SoundManager.Instance.audioSource.oneShots.Count - 2, 2));
+        smoke.SendMessage("DesTRoy");
+        clip.SendMessage("DestroyGameObj");
+        Engine.Step();
+        Assert.True(smoke == null && !clip.activeSelf);
     }
 }

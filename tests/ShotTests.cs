@@ -42,7 +42,8 @@ public class ShotTests : GameTest
     }
 
     // Job 22: a block cracks as it is hurt and lights up while aimed at; TNT lit by flint, fire, a blaze fireball or a
-    // blast jumps and drops its tag; its Boom hurts around it, lights the next TNT, shakes the camera; a plant burns down.
+    // blast jumps and drops its tag; its Boom hurts around it for a moment, lights the next TNT, shakes the camera; a
+    // plant burns down.
     [Fact]
     public void Blocks_crack_TNT_is_lit_four_ways_and_blows_up_and_plants_burn_down()
     {
@@ -73,6 +74,10 @@ public class ShotTests : GameTest
         Assert.True(byFlint == null && level.camera.GetComponent<Animator>().GetBool("IsShake"));
         Assert.True(byBlast.CompareTag("Untagged") && byBlast.body.velocity.x > 0);
         Assert.Equal((14, 3, 15), (husk.Health, neighbour.Health, level.steve.Health));
+        Engine.Run(0.2f); // the blast lasts a moment: a monster coming after is unhurt
+        var late = Mob(12, 8);
+        Engine.Step();
+        Assert.True(Object.FindObjectsOfType<FireBallBoom>().Length == 0 && late.Health == 20);
 
         Put(Load("Fire 1"), 20, 16);
         Put(Fireball(), 9, 12, 5.5f).IsBlazeFireBall = true;
@@ -163,7 +168,7 @@ public class ShotTests : GameTest
         Assert.All(shots, shot => Assert.True(shot == null));
         Assert.Equal((5, 7, 3, 10), (walker.Health, target.Health, oak.Health, obsidian.Health));
 
-        Object[] back = { Put(Fireball(), 17.5f, 12, 5.5f), Put(skull, 17, 12, 5.5f) };
+        Object[] back = { Put(Fireball(), 17.5f, 12, 5.5f), Put(skull, 17.8f, 12, 5.5f) };
         Input.SetMouseButton(1, true);
         Engine.Run(0.3f);
         Input.SetMouseButton(1, false);

@@ -273,10 +273,7 @@ public class TitleTests : GameTest
         Assert.False(input.ConnectJoyStick);
 
         input.IsPhoneControll = true;
-        var stick = Level.Child<Handler>(input.gameObject, "Joystick");
-        stick.HandleTransform = Level.Child(stick.gameObject, "Handle").transform;
-        stick.raduim = 2;
-        stick.radium2 = 40;
+        var stick = Handler.instance;
         Engine.Step();
         Assert.False(input.InputButtonA.activeSelf);
         var level = Level.Build(3, "Level3");
@@ -301,7 +298,7 @@ public class TitleTests : GameTest
         }
 
         stick.OnPointerDown(new PointerEventData { position = new Vector2(100, 100) });
-        foreach (var (to, offset) in new[] { (new Vector2(106, 92), new Vector2(12, -16)), (new Vector2(100, 200), new Vector2(0, 40)) })
+        foreach (var (to, offset) in new[] { (new Vector2(112, 84), new Vector2(12, -16)), (new Vector2(100, 200), new Vector2(0, 40)) })
         {
             stick.OnDrag(new PointerEventData { position = to });
             Assert.Equal((offset, (Vector3)offset), (stick.InputImport, stick.HandleTransform.localPosition));
@@ -321,8 +318,8 @@ public class TitleTests : GameTest
         return sun.transform;
     }
 
-    // Job 7: the "Always" object outlives a scene load and a second one, from coming back to the title, goes;
-    // LightManager turns the sun, from a random start with IsRandomTime.
+    // Job 7: the "Always" object outlives a scene load and a second one, from coming back to the title, goes while the
+    // kept one's parts answer; LightManager turns the sun, from a random start with IsRandomTime.
     [Fact]
     public void Always_object_lasts_alone_and_the_sun_turns()
     {
@@ -345,5 +342,10 @@ public class TitleTests : GameTest
         Title();
         Engine.Step();
         Assert.Equal(new[] { always }, GameObject.FindGameObjectsWithTag("Always"));
+        MouseOver(Option); // the kept object's parts answer on the title
+        Click();
+        Input.SetKey(KeyCode.D, true);
+        Engine.Step();
+        Assert.True(always.transform.Find("SettingPanel").gameObject.activeSelf && InputCenter.instance.R);
     }
 }

@@ -151,6 +151,8 @@ public class WaveTests : GameTest
         Assert.True(LoseUI.instance.LosePanel.activeSelf);
         Assert.True(open.EnemyEnter);
         Assert.False(open.Bag.activeSelf);
+        Level.Build(3, "Level3");
+        Assert.Equal(1, Time.timeScale); // the next level's clock runs
     }
 
     // The win screen as the level holds it under its win object: the "NextLevel" panel, where the Describe

@@ -27,6 +27,9 @@ namespace UnityEngine
         public static void Destroy(Object obj) => Engine.Destroy(obj, 0);
         public static void Destroy(Object obj, float t) => Engine.Destroy(obj, t);
         public static void DontDestroyOnLoad(Object target) => ((target as Component)?.gameObject ?? (GameObject)target).transform.root.gameObject.dontDestroy = true;
+        // The components of type T on active objects in the scene.
+        public static T[] FindObjectsOfType<T>() where T : Component =>
+            Engine.components.OfType<T>().Where(c => !c.destroyed && c.gameObject.inScene && c.gameObject.activeInHierarchy).ToArray();
     }
 
     public sealed class GameObject : Object

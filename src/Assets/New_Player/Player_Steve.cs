@@ -184,6 +184,13 @@ public class Player_Steve : MonoBehaviour
             {
                 HeartManager.instance.HurtTimer = 1.2f;//心抖动
             }
+            foreach (ArmorSlot slot in FindObjectsOfType<ArmorSlot>())
+            {
+                if (slot.info.ItemID != 0)
+                {
+                    slot.info.ItemDurable--;//穿着的护甲磨损
+                }
+            }
         }
     }
 
@@ -233,13 +240,13 @@ public class Player_Steve : MonoBehaviour
         PowerTimer = 30;
     }
 
-    //挥剑：打开剑的攻击判定0.2秒
+    //挥剑：打开剑的攻击判定0.1秒，比最快的剑的冷却短
     public void Sweep()
     {
         AttackTimer = 0.2f;
         _anim.SetBool("IsWave", true);
         Player_Item.Instance.targetsweep.gameObject.SetActive(true);
-        Invoke("CloseSweep", 0.2f);
+        Invoke("CloseSweep", 0.1f);
     }
 
     void CloseSweep()

@@ -10,7 +10,7 @@ public class Sweep : MonoBehaviour
         if (other.gameObject.CompareTag("Enemy"))
         {
             var enemy = other.gameObject.GetComponent<Enemy>();
-            enemy.Hurt(Damage);
+            enemy.Hurt(Damage * Player_Steve.Instance.ATKMultiplier);
             Player_Item.Instance.MobHate(enemy);
         }
 

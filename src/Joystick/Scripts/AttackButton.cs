@@ -18,7 +18,7 @@ public class AttackButton : MonoBehaviour, IPointerDownHandler, IPointerUpHandle
 
     void Start()
     {
-        instance = this;
+        if (instance == null) instance = this;
     }
     void Update()
     {

@@ -43,7 +43,7 @@ public class Handler : MonoBehaviour, IDragHandler, IPointerUpHandler, IPointerD
     // Start is called before the first frame update
     void Start()
     {
-        instance = this;
+        if (instance == null) instance = this;
     }
 
     // Update is called once per frame

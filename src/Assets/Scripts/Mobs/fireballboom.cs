@@ -16,7 +16,7 @@ public class FireBallBoom : MonoBehaviour
 
     void Start()
     {
-       
+        Destroy(gameObject, 0.1f);
     }
 
     void Update()

@@ -35,7 +35,7 @@ public class Plants : MonoBehaviour
             }
         }
 
-        if (!IsDead && Health <= 0)
+        if (!IsDead && Health < 0)
         {
             IsDead = true;
             Destroy(gameObject);

@@ -119,6 +119,7 @@ public class OverWorld_STEVE : MonoBehaviour
         }
         curve = InputCenter.instance.curve;//获取摇杆曲线
         WalkTimer = Time.time;//获取时间
+        Time.timeScale = 1;//传送门暂停了时间
 
     }
 

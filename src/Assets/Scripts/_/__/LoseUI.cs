@@ -10,6 +10,7 @@ public class LoseUI : MonoBehaviour
     void Awake()
     {
         instance = this;
+        Time.timeScale = 1;//上一关失败时暂停了时间
     }
 
     void Update()

@@ -26,7 +26,7 @@ public class InputCenter : MonoBehaviour
 
     void Awake()
     {
-        instance = this;
+        if (instance == null) instance = this;
     }
 
     // Start is called before the first frame update

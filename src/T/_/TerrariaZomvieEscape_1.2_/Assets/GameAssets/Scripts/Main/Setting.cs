@@ -24,7 +24,7 @@ public class Setting : MonoBehaviour
 
     void Awake()
     {
-        Instance = this;
+        if (Instance == null) Instance = this;//保留的Always物体上的才是单例
         if (PlayerPrefs.HasKey(SaveKey))
         {
             SettingData data = JsonUtility.FromJson<SettingData>(SaveSystem.LoadByPref(SaveKey));
