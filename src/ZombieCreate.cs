@@ -71,7 +71,7 @@ public class ZombieCreateCenter : MonoBehaviour
             {
                 if (!A[i] && i == LevelManager.instance.WaveCount - 1)
                 {
-                    while (NowWaveValue[i] < WaveValueTotal[i])
+                    while (NowWaveValue[i] < WaveValueTotal[i] && CanSpend(i))
                     {
                         int random = Random.Range(0, Monster.Length);
 
@@ -109,6 +109,19 @@ public class ZombieCreateCenter : MonoBehaviour
                 }
             }
         }
+    }
+
+    //剩下的战力还能出这一波允许的怪吗
+    bool CanSpend(int i)
+    {
+        for (int j = 0; j < Monster.Length; j++)
+        {
+            if (MonsterValue[j] <= WaveValueTotal[i] - NowWaveValue[i] && !(AppearWave[j] > LevelManager.instance.WaveCount && AppearWave[j] != 0))
+            {
+                return true;
+            }
+        }
+        return false;
     }
 
 }

@@ -155,7 +155,9 @@ public class LevelStartTests : GameTest
         var later = level.CardReady(Level.Plant("Rose", 10, appearLevel: 4));
         var order = Level.Child(level.cards.gameObject, "Readies").AddComponent<NumOrder>();
         foreach (var ready in readies.Append(later)) ready.transform.SetParent(order.transform, false);
+        level.cards.CardGroup.gameObject.AddComponent<NumOrder>().type = NumOrder.Type.card;
         Engine.Step();
+        Press(KeyCode.JoystickButton0);
         Assert.False(later.gameObject.activeSelf);
         Assert.Equal("50", readies[1].text.text);
         Assert.Equal(Level.Art("Card/Plant1"), readies[1].image.sprite);

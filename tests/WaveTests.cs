@@ -106,6 +106,21 @@ public class WaveTests : GameTest
         Assert.Equal(3, Saved().LevelNow);
     }
 
+    // A wave's rest that no monster allowed yet fits leaves the wave short and the game going.
+    [Fact]
+    public void A_wave_spends_only_what_its_allowed_monsters_fit()
+    {
+        var level = Level.Build();
+        level.spawner.Monster = new[] { Level.Zombie(), BloodZombie() };
+        level.spawner.MonsterValue = new[] { 2, 1 };
+        level.spawner.AppearWave = new[] { 1, 2 };
+        level.spawner.WaveValueTotal = new[] { 3 };
+        Engine.Step();
+        level.cameraMove.gameObject.SendMessage("GameStart");
+        Engine.Run(5.1f);
+        Assert.Equal("Zombie(Clone)", Assert.Single(Enemies()).name);
+    }
+
     // Job 13, a boss level: it is not won while its boss lives; the boss's death wins it, raises and saves LevelNow.
     [Fact]
     public void A_boss_level_is_won_when_its_boss_dies()

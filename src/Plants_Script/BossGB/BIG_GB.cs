@@ -37,7 +37,7 @@ public class GasterBluster : MonoBehaviour
 
             }
         }
-        if(transform.position.x >70)
+        if(transform.position.x >70 || transform.position.x < -70)
         {
             Destroy(this.gameObject);
         }

@@ -55,6 +55,10 @@ public class NumOrder : MonoBehaviour
     {
         for (int i = 0; i < transform.childCount; i++)
         {
+            if (cardReadysImages[i] == null)
+            {
+                continue;
+            }
             if (i!= NowSelectedCard)
             {
                 cardReadysImages[i].sprite = cardsprites[0];
@@ -149,7 +153,7 @@ public class NumOrder : MonoBehaviour
         if (type==Type.cardready)
         {
 
-            if (InputCenter.instance.JoyStickA)
+            if (InputCenter.instance.JoyStickA && ActiveChildCount > 0)
             {
                 cardReadys[NowSelectedCard].PointerDown();
             }
