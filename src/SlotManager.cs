@@ -82,7 +82,16 @@ public class SlotManager : MonoBehaviour
                 {
                     if (slots[i].iteminfo.ItemAmount < slots[i].iteminfo.MaxAmount && slots[i].iteminfo.ItemID == iteminfo.ItemID)
                     {
+                        int rest = slots[i].iteminfo.ItemAmount + iteminfo.ItemAmount - slots[i].iteminfo.MaxAmount;
                         slots[i].iteminfo.ItemAmount += iteminfo.ItemAmount;
+                        //装不下的放进下一个格子
+                        if (rest > 0)
+                        {
+                            slots[i].iteminfo.ItemAmount -= rest;
+                            ItemInformation restinfo = iteminfo.ShallowClone();
+                            restinfo.ItemAmount = rest;
+                            AddNewItem(restinfo);
+                        }
                         return;
                     }
                     if (slots[i].iteminfo.ItemAmount == 0 && slots[i].iteminfo.ItemID == 0)

@@ -94,6 +94,11 @@ public class InventoryTests : GameTest
         Holds(slots[2].iteminfo, Stuff.Type.empty, 0);
         Holds(slots[5].iteminfo, Stuff.Type.Zombie_meat, 4);
         Assert.Equal(2, Sounds("pop"));
+        slots[5].iteminfo.ItemAmount = 63;
+        Drop(level, Stuff.Type.Zombie_meat, 1.5f).GetComponent<Stuff>().Iteminfo.ItemAmount = 3;
+        Engine.Run(1);
+        Holds(slots[5].iteminfo, Stuff.Type.Zombie_meat, 64);
+        Holds(slots[2].iteminfo, Stuff.Type.Zombie_meat, 2);
 
         foreach (var slot in slots.Where(s => s.iteminfo.ItemID == 0)) slot.iteminfo = Item(Stuff.Type.apple, 1);
         Engine.Step();

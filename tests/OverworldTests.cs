@@ -39,6 +39,9 @@ public class OverworldTests : GameTest
         Handler.instance.OnPointerUp(new PointerEventData());
         Play(again, 0.1f);
         Assert.Equal(Vector3.zero, body.velocity);
+        body.velocity = Vector3.up * 8; // a jump
+        Engine.Step();
+        Assert.Equal(7, body.velocity.y);
         Assert.False(again.GetComponent<Animator>().GetBool("Run"));
         again.CleanData();
         var fresh = Overworld();

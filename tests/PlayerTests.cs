@@ -294,6 +294,10 @@ public class PlayerTests : GameTest
         Engine.Step();
         Assert.Equal((76, 111), (helmet.info.ItemDurable, chest.info.ItemDurable));
         Assert.True(chest.DurableBar[1].activeSelf);
+        ItemDrag.Instance.iteminfo = Resources.Load<Stuff>("Item/golden_armor Variant").Iteminfo.ShallowClone();
+        chest.OnButtonDown(); // the worn chest comes back to the hand
+        Assert.Equal((112, 111), (chest.info.ItemDurable, ItemDrag.Instance.iteminfo.ItemDurable));
+        ItemDrag.Instance.CleanItem();
         steve.IsInvincible = false;
 
         helmet.OnButtonDown();

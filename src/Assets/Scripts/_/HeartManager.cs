@@ -27,10 +27,10 @@ public class HeartManager : MonoBehaviour
         Normalheart = new Sprite[2];
         Witherheart = new Sprite[2];
         
-        Normalheart[0] = Resources.Load("Sprite/HeartSprite/Heart1") as Sprite;
-        Normalheart[1] = Resources.Load("Sprite/HeartSprite/Heart2") as Sprite;
-        Witherheart[0] = Resources.Load("Sprite/HeartSprite/Heart3") as Sprite;
-        Witherheart[1] = Resources.Load("Sprite/HeartSprite/Heart4") as Sprite;
+        Normalheart[0] = Resources.Load<Sprite>("Sprite/HeartSprite/Heart1");
+        Normalheart[1] = Resources.Load<Sprite>("Sprite/HeartSprite/Heart2");
+        Witherheart[0] = Resources.Load<Sprite>("Sprite/HeartSprite/Heart3");
+        Witherheart[1] = Resources.Load<Sprite>("Sprite/HeartSprite/Heart4");
     }
     void Update()
     {

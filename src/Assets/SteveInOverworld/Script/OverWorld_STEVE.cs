@@ -249,7 +249,7 @@ public class OverWorld_STEVE : MonoBehaviour
 
             if (Handler.instance.InputImport.magnitude == 0)
             {
-                _rigidbody.velocity = Vector3.zero;
+                _rigidbody.velocity = new Vector3(0, _rigidbody.velocity.y, 0);
             }
 
         }

@@ -174,9 +174,14 @@ public class ArmorSlot : MonoBehaviour,IPointerEnterHandler,IPointerExitHandler
     public void PutOnArmor(int a,int b,Material Ma,Material Mb)
     {
         Player_Item.Instance.PutOnArmor(a,b,Ma,Mb);
+        ItemInformation worn = info;//换下来的护甲回到手上
         info = ItemDrag.Instance.iteminfo.ShallowClone();
         image.sprite = info.sprite;
         ItemDrag.Instance.CleanItem();
+        if (worn.ItemID != 0)
+        {
+            ItemDrag.Instance.iteminfo = worn;
+        }
     }
     
     public void PutOnArmorOnStart(int a,int b,Material Ma,Material Mb,ItemInformation ainfo)
