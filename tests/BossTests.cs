@@ -204,6 +204,7 @@ public class BossTests : GameTest
         bullet.BoomBOX = Thrown<FireBallBoom>("WitherBoom", 2).gameObject;
         var boss = Boss("WitherBoss", 500, new Vector3(9, 6, 14)).gameObject.AddComponent<WitherBoss>();
         (boss.musicforPhase2, boss.clips, boss.him) = (Clip("WitherBoss/music"), Level.Clips("WitherBoss/roar", 1), Level.Child(boss.gameObject, "him"));
+        (boss.firePOints, boss.bullets) = (new[] { boss.transform }, new[] { bullet.gameObject });
         (boss.boneAttack, boss.WitherSkeleton) = (Thrown<FireBallBoom>("Bone", 1).gameObject, Level.Monster("WitherSkeleton", 30).gameObject);
         var light = Off(Level.Child(boss.gameObject, "HighEnergyLight", new Vector3(8, -1, 2)));
         Level.Box(light, new Vector3(16, 1, 1), new Vector3(0, 0.5f, 0), true);
@@ -245,6 +246,10 @@ public class BossTests : GameTest
         enemy.Hurt(60);
         Engine.Run(2.5f);
         Assert.NotEqual(14, System.Math.Round(enemy.transform.position.z));
+        target.transform.position += Vector3.right * 20; // a delayed shot finds its lane empty
+        wither.Invoke("Shoot", 0);
+        Engine.Step();
+        target.transform.position -= Vector3.right * 20;
 
         enemy.Hurt(enemy.Health - 699);
         Engine.Step();
@@ -270,5 +275,9 @@ public class BossTests : GameTest
         second.Hurt(500);
         Engine.Step();
         Assert.True(level.manager.Win);
+        Object.Destroy(target.gameObject);
+        Engine.Step();
+        second.SendMessage("AttackOne"); // nothing left in its lane to shoot at
+        Engine.Run(1);
     }
 }

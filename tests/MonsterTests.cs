@@ -43,12 +43,14 @@ public class MonsterTests : GameTest
         Place(Level.GridCell(), 3, 18, 5.5f);
         var fireproof = Mob("Spider");
         fireproof.GetComponent<Enemy>().AntiFire = true;
+        fireproof.GetComponent<Enemy>().SelectMaterialByhand = false; // its renderers found among children, not all with one
         Enemy sand = Spider(4, 8), magma = Spider(4, 10), burning = Spider(0, 14), soul = Spider(0, 16), jumper = Spider(1.5f, 18),
             antiFire = Place(fireproof, 4, 12).GetComponent<Enemy>();
         var ender = Engine.Prefab("Enderman");
         ender.AddComponent<Rigidbody>();
         ender.AddComponent<Animator>();
         Level.Child<SkinnedMeshRenderer>(ender, "Body");
+        Level.Child(ender, "Eyes");
         var enderBody = ender.AddComponent<Enemy_ForEnderman>();
         (enderBody.Health, enderBody.掉落延迟时间, enderBody.DieSmoke, enderBody.DeathSounds) = (3, 1, Resources.Load<GameObject>("DiePartical"), Level.Clips("die"));
         enderBody = Place(ender, 21.5f, 12).GetComponent<Enemy_ForEnderman>();

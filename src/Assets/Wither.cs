@@ -221,12 +221,16 @@ public class Wither : MonoBehaviour
                     TarPos = new Vector3(transform.position.x, transform.position.y, E);
                 
                 
-            } while (E == (int)transform.position.z);
+            } while (E == Mathf.RoundToInt(transform.position.z));
         }
     }
 
     public void Shoot()
     {
+        if (FindTheSameWayPlants() == null)
+        {
+            return;
+        }
         var num=Random.Range(0, firePOints.Length);
         var bulletObj = Instantiate(bullets[Random.Range(0,bullets.Length)]);
         bulletObj.GetComponent<WitherBullet>().StartPos = firePOints[num].position;

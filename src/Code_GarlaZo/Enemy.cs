@@ -326,6 +326,10 @@ public class Enemy : MonoBehaviour
             {
                 for (int i = 0; i < transform.childCount; i++)
                 {
+                    if (Skinmeshrenderer[i] == null)
+                    {
+                        continue;
+                    }
                     Skinmeshrenderer[i].material.color = new Color(2, 0, 0);
                 }
             }
@@ -350,6 +354,10 @@ public class Enemy : MonoBehaviour
         {
             for (int i = 0; i < transform.childCount; i++)
             {
+                if (Skinmeshrenderer[i] == null)
+                {
+                    continue;
+                }
                 if (!IsSoulDamaged)
                 {
                     Skinmeshrenderer[i].material.color = Color.white;//恢复无色
@@ -401,7 +409,7 @@ public class Enemy : MonoBehaviour
         if (!DeadNotCancleRb)
         {
             rb.constraints = RigidbodyConstraints.FreezeRotationY;//冻结Y轴旋转
-            rb.constraints = RigidbodyConstraints.FreezePositionY;//冻结Y轴位置
+            rb.constraints |= RigidbodyConstraints.FreezePositionY;//冻结Y轴位置
 
         }
         Invoke("SummonSmokeAndStuff", 掉落延迟时间);
@@ -415,7 +423,8 @@ public class Enemy : MonoBehaviour
         LevelManager.instance.MonsterKillCount++;
         for (int i = 0; i < FallenStuff.Length; i++)
         {
-            for (int j = 0; j < Random.Range(1, MaxFallCount[i]); j++)
+            float fallCount = Random.Range(1, MaxFallCount[i]);//掉落数量只随机一次
+            for (int j = 0; j < fallCount; j++)
             {
                 FallenStuff[i].transform.position = new Vector3(transform.position.x + Random.Range(0, 0.3f), transform.position.y + Random.Range(0f, 0.7f), transform.position.z + Random.Range(0, 0.3f));
                 FallenStuff[i].transform.eulerAngles = new Vector3(Random.Range(-30, 30), Random.Range(0, 360), Random.Range(-30, 30));

@@ -169,7 +169,7 @@ public class Enemy_Blaze : MonoBehaviour
 
     void ChangeRandomWalkToward()//左右横向移动转换
     {
-        if (RandomWAlkToward == 1)
+        if (TargetRandomWalkToward == 1)
         {
             TargetRandomWalkToward = -1;
         }

@@ -184,6 +184,7 @@ namespace UnityEngine
         public static float Clamp01(float v) => Clamp(v, 0, 1);
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
         public static int Min(int a, int b) => Math.Min(a, b);
+        public static int RoundToInt(float v) => (int)Math.Round(v);
     }
 
     public static class Random

@@ -69,6 +69,10 @@ public class Enemy_ForEnderman : MonoBehaviour
         Invoke("HurtReset", 0.2f);
         for (int i = 0; i < transform.childCount; i++)
         {
+            if (Skinmeshrenderer[i] == null)
+            {
+                continue;
+            }
             Skinmeshrenderer[i].material.color = Color.red;
         }
     }
@@ -78,6 +82,10 @@ public class Enemy_ForEnderman : MonoBehaviour
         _animator.SetBool("IsHurt", false);
         for (int i = 0; i < transform.childCount; i++)
         {
+            if (Skinmeshrenderer[i] == null)
+            {
+                continue;
+            }
             Skinmeshrenderer[i].material.color = Color.white;
         }
     }
@@ -86,7 +94,7 @@ public class Enemy_ForEnderman : MonoBehaviour
     {
         _animator.SetInteger("IsDie", Random.Range(1, 有多少死亡动画 + 1));
         rb.constraints = RigidbodyConstraints.FreezeRotationY;
-        rb.constraints = RigidbodyConstraints.FreezePositionY;
+        rb.constraints |= RigidbodyConstraints.FreezePositionY;
         Invoke("SummonSmokeAndStuff", 掉落延迟时间);
     }
 
@@ -98,7 +106,8 @@ public class Enemy_ForEnderman : MonoBehaviour
         Destroy(gameObject);
         for(int i=0;i<FallenStuff.Length;i++)
         {
-            for(int j=0;j<Random.Range(1,MaxFallCount[i]); j++)
+            float fallCount = Random.Range(1, MaxFallCount[i]);//掉落数量只随机一次
+            for(int j=0;j<fallCount; j++)
             {
                 FallenStuff[i].transform.position = new Vector3(transform.position.x + Random.Range(0.0f, 0.3f), Random.Range(5f, 5.7f), transform.position.z + Random.Range(0f, 0.3f));
                 FallenStuff[i].transform.eulerAngles = new Vector3(Random.Range(-30,30),Random.Range(0,360),Random.Range(-30, 30));

@@ -98,7 +98,7 @@ public class Enemy_PigLIn : MonoBehaviour
     {
         if (!IsShow&&!enemy.IsDead)
         {
-            rb.velocity = new Vector3(NowSpeed, rb.velocity.y, rb.velocity.z) * enemy.BlockLimitSpeed * enemy.SoulLimit;
+            rb.velocity = new Vector3(NowSpeed * enemy.BlockLimitSpeed * enemy.SoulLimit, rb.velocity.y, rb.velocity.z);
         }
     }
 

@@ -142,7 +142,7 @@ public class Enemy_Piglin_Shoot : MonoBehaviour
     {
         if (!IsShow)
         {
-            rb.velocity = new Vector3(MoveSpeed * enemy.SoulLimit * enemy.BlockLimitSpeed, rb.velocity.y, rb.velocity.z)*enemy.BlockLimitSpeed;
+            rb.velocity = new Vector3(MoveSpeed * enemy.SoulLimit * enemy.BlockLimitSpeed, rb.velocity.y, rb.velocity.z);
         }
     }
 

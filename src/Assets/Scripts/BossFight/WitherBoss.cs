@@ -217,6 +217,10 @@ public class WitherBoss : MonoBehaviour
 
     public void Shoot()
     {
+        if (FindTheSameWayPlants() == null)
+        {
+            return;
+        }
         int randomIndex = Random.Range(0, firePOints.Length);
         GameObject unit = Instantiate(bullets[Random.Range(0, bullets.Length)]);
         unit.GetComponent<WitherBullet>().StartPos = firePOints[randomIndex].position;

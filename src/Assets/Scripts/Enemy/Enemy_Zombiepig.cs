@@ -124,7 +124,7 @@ public class Enemy_Zombiepig : MonoBehaviour
                 rb.velocity = new Vector3(NowSpeed * enemy.BlockLimitSpeed * enemy.SoulLimit, rb.velocity.y, rb.velocity.z);
             }
         }
-        if (IsAngry)
+        if (IsAngry && !enemy.IsDead)
         {
             Vector3 Force = Dir * NowSpeed * enemy.BlockLimitSpeed;
             rb.velocity = new Vector3(Force.x, rb.velocity.y, Force.z);
