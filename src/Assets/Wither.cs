@@ -227,14 +227,15 @@ public class Wither : MonoBehaviour
 
     public void Shoot()
     {
-        if (FindTheSameWayPlants() == null)
+        GameObject target = FindTheSameWayPlants();
+        if (target == null)
         {
             return;
         }
         var num=Random.Range(0, firePOints.Length);
         var bulletObj = Instantiate(bullets[Random.Range(0,bullets.Length)]);
         bulletObj.GetComponent<WitherBullet>().StartPos = firePOints[num].position;
-        bulletObj.GetComponent<WitherBullet>().TargetPos = FindTheSameWayPlants().transform.position;
+        bulletObj.GetComponent<WitherBullet>().TargetPos = target.transform.position;
         bulletObj.transform.position = (firePOints[num].position);
         
     }

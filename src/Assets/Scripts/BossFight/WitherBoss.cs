@@ -217,14 +217,15 @@ public class WitherBoss : MonoBehaviour
 
     public void Shoot()
     {
-        if (FindTheSameWayPlants() == null)
+        GameObject target = FindTheSameWayPlants();
+        if (target == null)
         {
             return;
         }
         int randomIndex = Random.Range(0, firePOints.Length);
         GameObject unit = Instantiate(bullets[Random.Range(0, bullets.Length)]);
         unit.GetComponent<WitherBullet>().StartPos = firePOints[randomIndex].position;
-        unit.GetComponent<WitherBullet>().TargetPos = FindTheSameWayPlants().transform.position;
+        unit.GetComponent<WitherBullet>().TargetPos = target.transform.position;
         unit.transform.position = firePOints[randomIndex].position;
 
 
