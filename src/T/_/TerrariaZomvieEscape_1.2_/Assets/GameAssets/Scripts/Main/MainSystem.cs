@@ -63,23 +63,23 @@ public class MainSystem : MonoBehaviour
     {
         if (Setting.Instance.IsSetting)
         {
-            if (slider.value > 0.9f)
+            if (slider.value >= 0.9f)
             {
                 text.text = "无限制";
             }
-            if (slider.value < 0.9f && slider.value > 0.7f)
+            if (slider.value < 0.9f && slider.value >= 0.7f)
             {
                 text.text = "120FPS";
             }
-            if (slider.value < 0.7f && slider.value > 0.5f)
+            if (slider.value < 0.7f && slider.value >= 0.5f)
             {
                 text.text = "90FPS";
             }
-            if (slider.value < 0.5f && slider.value > 0.3f)
+            if (slider.value < 0.5f && slider.value >= 0.3f)
             {
                 text.text = "60FPS";
             }
-            if (slider.value < 0.3f && slider.value > 0.1f)
+            if (slider.value < 0.3f && slider.value >= 0.1f)
             {
                 text.text = "30FPS";
             }
@@ -95,23 +95,23 @@ public class MainSystem : MonoBehaviour
     {
         if (Setting.Instance.IsSetting)
         {
-            if (slider.value > 0.9f)
+            if (slider.value >= 0.9f)
             {
                 Application.targetFrameRate = -1;
             }
-            if (slider.value < 0.9f && slider.value > 0.7f)
+            if (slider.value < 0.9f && slider.value >= 0.7f)
             {
                 Application.targetFrameRate = 120;
             }
-            if (slider.value < 0.7f && slider.value > 0.5f)
+            if (slider.value < 0.7f && slider.value >= 0.5f)
             {
                 Application.targetFrameRate = 90;
             }
-            if (slider.value < 0.5f && slider.value > 0.3f)
+            if (slider.value < 0.5f && slider.value >= 0.3f)
             {
                 Application.targetFrameRate = 60;
             }
-            if (slider.value < 0.3f && slider.value > 0.1f)
+            if (slider.value < 0.3f && slider.value >= 0.1f)
             {
                 Application.targetFrameRate = 30;
             }

@@ -20,6 +20,10 @@ public class Select : MonoBehaviour
             RaycastHit hit;
             if (Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hit))
             {
+                for (int i = 0; i < Lights.Length; i++)
+                {
+                    Lights[i].SetActive(false);
+                }
                 if (hit.collider.name == "Collider_StartGame")
                 {
                     Lights[0].SetActive(true);
