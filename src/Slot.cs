@@ -152,8 +152,7 @@ public class Slot : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler
                     {
                         //数值传递
                         ItemExChangeCenter.Instance.target = gameObject;
-                        ItemInformation iteminfoto = new ItemInformation();
-                        iteminfoto = iteminfo.ShallowClone();
+                        ItemInformation iteminfoto = iteminfo.ShallowClone();
                         iteminfoto.ItemAmount = ItemDrag.Instance.iteminfo.ItemAmount - (iteminfo.MaxAmount - iteminfo.ItemAmount);
                         iteminfoto.ItemDurable = iteminfo.ItemDurable;
                         ItemExChangeCenter.Instance.iteminfoTo = iteminfoto;

@@ -83,7 +83,7 @@ public class ZombieCreateCenter : MonoBehaviour
                         {
                             Monster[random].transform.position = new Vector3(Random.Range(2f, -6f), 6, Random.Range(4, 10) * 2);
                         }
-                        B = Instantiate(Monster[random] as GameObject);
+                        B = Instantiate(Monster[random]);
                         LevelManager.instance.MonsterSummonCount++;
                         
                         NowWaveValue[i] += MonsterValue[random];

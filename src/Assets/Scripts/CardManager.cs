@@ -26,9 +26,9 @@ public class CardManager : MonoBehaviour
     void Start()
     {
         MaxCardAmount = 7;
-        GameObject __instantiate1 =
+        GameObject potionShow =
             Instantiate(Resources.Load("Potion/PotionShow") as GameObject, transform);
-        Player_Steve.Instance.PotionTransform = __instantiate1.transform;
+        Player_Steve.Instance.PotionTransform = potionShow.transform;
         StartButton = transform.Find("StartButton").gameObject;
     }
 

@@ -1,8 +1,6 @@
-using System;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using Object = UnityEngine.Object;
 public class CardReady : MonoBehaviour,IPointerEnterHandler,IPointerExitHandler
 {
     public int JoyStickNum;

@@ -116,17 +116,16 @@ public class Enemy_Ghast : MonoBehaviour
         {
             if (IsTheSameWay(PlantAndPlayer))
             {
-                    GameObject[] array = PlantAndPlayer;
-                    float num = float.PositiveInfinity;
-                    Vector3 position = base.transform.position;
-                    foreach (GameObject gameObject in array)
+                    float distance = Mathf.Infinity;
+                    Vector3 position = transform.position;
+                    foreach (GameObject go in PlantAndPlayer)
                     {
-                        Vector3 vector = gameObject.transform.position - position;
-                        float sqrMagnitude = vector.sqrMagnitude;
-                        if (sqrMagnitude < num && gameObject.transform.position.x - position.x > 0f && gameObject.transform.position.z - 1f < base.transform.position.z && gameObject.transform.position.z + 1f > base.transform.position.z)
+                        Vector3 diff = go.transform.position - position;
+                        float curDistance = diff.sqrMagnitude;
+                        if (curDistance < distance && go.transform.position.x - position.x > 0f && go.transform.position.z - 1f < transform.position.z && go.transform.position.z + 1f > transform.position.z)
                         {
-                            finalplant = gameObject;
-                            num = sqrMagnitude;
+                            finalplant = go;
+                            distance = curDistance;
                         }
                     }
                 }
@@ -137,16 +136,16 @@ public class Enemy_Ghast : MonoBehaviour
 
     public bool IsTheSameWay(GameObject[] plants)
     {
-        int num = 0;
+        int count = 0;
         for (int i = 0; i < plants.Length; i++)
         {
-            if (plants[i].transform.position.z < base.transform.position.z + 1  && plants[i].transform.position.z > base.transform.position.z - 1 )
+            if (plants[i].transform.position.z < transform.position.z + 1  && plants[i].transform.position.z > transform.position.z - 1 )
             {
-                num = 1;
+                count = 1;
                 break;
             }
         }
-        if (num == 1)
+        if (count == 1)
         {
             return true;
         }

@@ -1,5 +1,3 @@
-using System;
-using System.Security.Cryptography;
 using UnityEngine;
 
 public class Enemy_GiantZombie : MonoBehaviour

@@ -74,8 +74,7 @@ public class Stuff : MonoBehaviour
         {
             var center = new Vector3(PlayerTransform.position.x, PlayerTransform.position.y + 0.5f,
                 PlayerTransform.position.z);
-            var transform1 = transform;
-            var dir = transform1.position-center;
+            var dir = transform.position-center;
             if (dir.magnitude < 2.5f)
             {
                 rb.velocity = -dir*3f;

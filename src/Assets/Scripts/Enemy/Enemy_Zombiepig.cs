@@ -77,7 +77,6 @@ public class Enemy_Zombiepig : MonoBehaviour
     void CheckAndAttack()
     {
         Vector3 Dir;
-        Dir = new Vector3();
         if (!IsAngry)
         {
             Dir = new Vector3(1f, 0f, 0f);
