@@ -107,18 +107,18 @@ public class SlotManager : MonoBehaviour
     //同种物品且格子未满时 为下一个格子
     public bool HasTheSameItemInInventory(ItemInformation info,int slotcount)
     {
-        bool A = false;
+        bool found = false;
         int whichslot = -1;
         for(int i = 0; i < 36; i++)
         {
             if(info.ItemID == slots[i].iteminfo.ItemID && slots[i].iteminfo.ItemAmount < slots[i].iteminfo.MaxAmount)
             {
-                A = true;
+                found = true;
                 whichslot = i;
                 break;
             }
         }
-        if (A)
+        if (found)
         {
             if(slotcount != whichslot)
             {

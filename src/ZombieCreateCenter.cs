@@ -15,7 +15,7 @@ public class ZombieCreateCenter : MonoBehaviour
     [HideInInspector]
     public bool[] A;
 
-    private GameObject B;
+    private GameObject SummonedMonster;
     private float RandomTimer;
 
     public float BetweenTimer = 7;
@@ -83,20 +83,20 @@ public class ZombieCreateCenter : MonoBehaviour
                         {
                             Monster[random].transform.position = new Vector3(Random.Range(2f, -6f), 6, Random.Range(4, 10) * 2);
                         }
-                        B = Instantiate(Monster[random]);
+                        SummonedMonster = Instantiate(Monster[random]);
                         LevelManager.instance.MonsterSummonCount++;
                         
                         NowWaveValue[i] += MonsterValue[random];
                         if (AppearWave[random] > LevelManager.instance.WaveCount && AppearWave[random] != 0)
                         {
                             NowWaveValue[i] -= MonsterValue[random];
-                            Destroy(B);
+                            Destroy(SummonedMonster);
                             LevelManager.instance.MonsterSummonCount -= 1;
                         }
                         if (NowWaveValue[i] > WaveValueTotal[i])
                         {
                             NowWaveValue[i] -= MonsterValue[random];
-                            Destroy(B);
+                            Destroy(SummonedMonster);
                             LevelManager.instance.MonsterSummonCount -= 1;
                         }
                     }

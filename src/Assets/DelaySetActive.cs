@@ -7,11 +7,11 @@ public class DelaySetActive : MonoBehaviour
     public float[] delayTime;
 
     private float Timer;
-    bool[] a;
+    bool[] activated;
     // Start is called before the first frame update
     void Start()
     {
-        a =new bool[delayTime.Length];
+        activated =new bool[delayTime.Length];
         for (int i = 0; i < delayObj.Length; i++)
         {
             delayObj[i].SetActive(false);
@@ -28,9 +28,9 @@ public class DelaySetActive : MonoBehaviour
 
         for (int i = 0; i < delayObj.Length; i++)
         {
-            if (Timer > delayTime[i] && !a[i])
+            if (Timer > delayTime[i] && !activated[i])
             {
-                a[i] = true;
+                activated[i] = true;
                 delayObj[i].SetActive(true);
             }
         }

@@ -213,15 +213,15 @@ public class Wither : MonoBehaviour
         {
             pre_Health = enmey.Health;
             DashCounter++;
-            int E = 0;
+            int lane = 0;
             do
             {
-                E = Random.Range(5, 9) * 2;
+                lane = Random.Range(5, 9) * 2;
    
-                    TarPos = new Vector3(transform.position.x, transform.position.y, E);
+                    TarPos = new Vector3(transform.position.x, transform.position.y, lane);
                 
                 
-            } while (E == Mathf.RoundToInt(transform.position.z));
+            } while (lane == Mathf.RoundToInt(transform.position.z));
         }
     }
 
@@ -232,17 +232,17 @@ public class Wither : MonoBehaviour
         {
             return;
         }
-        var num=Random.Range(0, firePOints.Length);
+        var randomIndex=Random.Range(0, firePOints.Length);
         var bulletObj = Instantiate(bullets[Random.Range(0,bullets.Length)]);
-        bulletObj.GetComponent<WitherBullet>().StartPos = firePOints[num].position;
+        bulletObj.GetComponent<WitherBullet>().StartPos = firePOints[randomIndex].position;
         bulletObj.GetComponent<WitherBullet>().TargetPos = target.transform.position;
-        bulletObj.transform.position = (firePOints[num].position);
+        bulletObj.transform.position = (firePOints[randomIndex].position);
         
     }
 
     public GameObject FindTheSameWayPlants()
     {
-        int a = 0;
+        int count = 0;
         GameObject[] plants = GameObject.FindGameObjectsWithTag("Plants");
         GameObject[] newGameObjs = new GameObject[plants.Length+1];
         for (int i = 0; i < plants.Length; i++)
@@ -250,7 +250,7 @@ public class Wither : MonoBehaviour
             newGameObjs[i] = plants[i];
         }
         newGameObjs[plants.Length] = GameObject.FindGameObjectWithTag("Player");
-        var NamePla = new GameObject[newGameObjs.Length];
+        var targetplants = new GameObject[newGameObjs.Length];
         if (newGameObjs != null)
         {
             if (IsTheSameWay(newGameObjs))
@@ -262,19 +262,19 @@ public class Wither : MonoBehaviour
                         newGameObjs[i].transform.position.x - transform.position.x < 15f&&
                         newGameObjs[i].transform.position.x - transform.position.x > 0f)
                     {
-                        NamePla[a] = newGameObjs[i];
-                        a++;
+                        targetplants[count] = newGameObjs[i];
+                        count++;
                     }
                 }
             }
         }
 
-        return NamePla[Random.Range(0, a)];
+        return targetplants[Random.Range(0, count)];
     }
 
     public bool IsTheSameWay(GameObject[] plants)
     {
-        int a = 0;
+        int count = 0;
         for (int i = 0; i < plants.Length; i++)
         {
             if (plants[i].transform.position.z < transform.position.z + 6&&
@@ -282,12 +282,12 @@ public class Wither : MonoBehaviour
                 plants[i].transform.position.x - transform.position.x < 15f&&
                 plants[i].transform.position.x - transform.position.x > 0f)
             {
-                a = 1;
+                count = 1;
                 break;
             }
         }
 
-        if (a == 1)
+        if (count == 1)
         {
             return true;
         }

@@ -512,8 +512,8 @@ public class Player_Item : MonoBehaviour
 			HasNearMonster = false;
 			return;
 		}
-		Vector3 fafv = closestEnemy.GetComponent<Transform>().position -transform.position;
-		if (fafv.magnitude > dis)
+		Vector3 toEnemy = closestEnemy.GetComponent<Transform>().position -transform.position;
+		if (toEnemy.magnitude > dis)
 		{
 			HasNearMonster = false;
 			
@@ -522,8 +522,8 @@ public class Player_Item : MonoBehaviour
 		{
 			HasNearMonster = true;
 		}
-		if(fafv.magnitude < dis)
-			Player_Steve.Instance.faceDir = fafv;
+		if(toEnemy.magnitude < dis)
+			Player_Steve.Instance.faceDir = toEnemy;
 	}
 	public GameObject FindClosestEnemy()
 	{

@@ -171,9 +171,9 @@ public class ArmorSlot : MonoBehaviour,IPointerEnterHandler,IPointerExitHandler
 
 
 
-    public void PutOnArmor(int a,int b,Material Ma,Material Mb)
+    public void PutOnArmor(int place,int Value,Material mat1,Material mat2)
     {
-        Player_Item.Instance.PutOnArmor(a,b,Ma,Mb);
+        Player_Item.Instance.PutOnArmor(place,Value,mat1,mat2);
         ItemInformation worn = info;//换下来的护甲回到手上
         info = ItemDrag.Instance.iteminfo.ShallowClone();
         image.sprite = info.sprite;
@@ -184,10 +184,10 @@ public class ArmorSlot : MonoBehaviour,IPointerEnterHandler,IPointerExitHandler
         }
     }
     
-    public void PutOnArmorOnStart(int a,int b,Material Ma,Material Mb,ItemInformation ainfo)
+    public void PutOnArmorOnStart(int place,int Value,Material mat1,Material mat2,ItemInformation armorInfo)
     {
-        Player_Item.Instance.PutOnArmor(a,b,Ma,Mb);
-        info = ainfo;
+        Player_Item.Instance.PutOnArmor(place,Value,mat1,mat2);
+        info = armorInfo;
         image.sprite = info.sprite;
     }
 

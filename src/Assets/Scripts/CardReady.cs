@@ -64,7 +64,7 @@ public class CardReady : MonoBehaviour,IPointerEnterHandler,IPointerExitHandler
 
     public void PointerDown()
     {
-        bool flag = false;
+        bool cardsFull = false;
         if (!IsSelected)
         {
             if (CardManager.instance.NowCardAmount < CardManager.instance.MaxCardAmount)
@@ -95,7 +95,7 @@ public class CardReady : MonoBehaviour,IPointerEnterHandler,IPointerExitHandler
             }
             else
             {
-                flag = true;
+                cardsFull = true;
             }
         }
 
@@ -106,7 +106,7 @@ public class CardReady : MonoBehaviour,IPointerEnterHandler,IPointerExitHandler
             SoundManager.Instance.audioSource.PlayOneShot(CardPick[1]);
         }
 
-        if (!flag)
+        if (!cardsFull)
         {
             IsSelected = !IsSelected;
         }

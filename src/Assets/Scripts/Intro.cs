@@ -67,13 +67,13 @@ public class Intro : MonoBehaviour
         Exchanger.SetActive(!Exchanger.activeSelf);
     }
 
-    public void LoseValue(int a)
+    public void LoseValue(int amount)
     {
-        Value = Value - a;
+        Value = Value - amount;
     }
 
-    public void AddValue(int a)
+    public void AddValue(int amount)
     {
-        Value = Value + a;
+        Value = Value + amount;
     }
 }

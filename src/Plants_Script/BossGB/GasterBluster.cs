@@ -7,7 +7,7 @@ public class GasterBluster : MonoBehaviour
 
     public GameObject Fire;
 
-    bool A;
+    bool IsShooting;
     bool IsAtalas;
 
     // Start is called before the first frame update
@@ -23,7 +23,7 @@ public class GasterBluster : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if (A == true)
+        if (IsShooting == true)
         {
             //移动射击
             if(IsAtalas == false)
@@ -46,7 +46,7 @@ public class GasterBluster : MonoBehaviour
     {
         SoundManager.Instance.audioSource.PlayOneShot(ShootSound);
         Fire.SetActive(true);
-        A = true;
+        IsShooting = true;
     }
     //摄像机震动
     public void CameraShake()

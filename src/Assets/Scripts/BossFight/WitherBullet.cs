@@ -31,8 +31,8 @@ public class WitherBullet : MonoBehaviour
     {
         if (type == Type.blue)
         {
-            var y = PlayerTrans.position;
-            StartPos = new Vector3(y.x, y.y + 0.4f, y.z);
+            var PlayerPos = PlayerTrans.position;
+            StartPos = new Vector3(PlayerPos.x, PlayerPos.y + 0.4f, PlayerPos.z);
             TargetPos = transform.position;
             IsBack = true;
         }

@@ -22,8 +22,8 @@ public class OverWorld_Camera : MonoBehaviour
     void FixedUpdate()
     {
 
-        Vector3 myOpera = new Vector3(PlayerTransform.position.x, PlayerTransform.position.y+Yshift, PlayerTransform.position.z+Zshift);
-        transform.position = Vector3.Lerp(transform.position, myOpera, 8 * Time.deltaTime);
+        Vector3 target = new Vector3(PlayerTransform.position.x, PlayerTransform.position.y+Yshift, PlayerTransform.position.z+Zshift);
+        transform.position = Vector3.Lerp(transform.position, target, 8 * Time.deltaTime);
 
     }
 
