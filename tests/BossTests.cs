@@ -57,7 +57,7 @@ public class BossTests : GameTest
 
     static string Models() => string.Join(" ", Tagged("Plants").Concat(Tagged("Enemy")).Select(model => model.name));
 
-    // Job 30: a button per entry (a locked one hidden), the chosen model and texts, empty rows hidden.
+    // A button per entry (a locked one hidden), the chosen model and texts, empty rows hidden.
     [Fact]
     public void The_atlas_shows_each_unlocked_entry_with_its_model_and_texts_and_its_camera_goes_and_comes_back()
     {
@@ -127,7 +127,7 @@ public class BossTests : GameTest
         return Object.Instantiate(go).GetComponent<Enemy>();
     }
 
-    // Job 31: attacks every 6 s, monsters every 7 s; strike and dash hurt all but itself; each fake death (its
+    // Attacks every 6 s, monsters every 7 s; strike and dash hurt all but itself; each fake death (its
     // animation events) adds a fireball to its roar, then a ground wave to its strike; it changes lane; the bar.
     [Fact]
     public void The_giant_zombie_attacks_on_time_strikes_dashes_roars_and_changes_lane_as_its_bar_fills()
@@ -171,7 +171,7 @@ public class BossTests : GameTest
         Assert.Equal(1 - 599f / 1800, level.manager.Bar.fillAmount, 3);
     }
 
-    // Job 31: fake deaths below each health mark; in hard mode 3000 health and an eye opening at the first two.
+    // Fake deaths below each health mark; in hard mode 3000 health and an eye opening at the first two.
     [Theory]
     [InlineData(false, 1800, new[] { 1200, 600 })]
     [InlineData(true, 3000, new[] { 2400, 1800, 1200, 600 })]
@@ -224,7 +224,7 @@ public class BossTests : GameTest
         return Object.Instantiate(go).GetComponent<Enemy>();
     }
 
-    // Job 32: 15 s charge, blast, 4 shots at its lane after 10 s, lane change when hurt, phase 2 below 700; then
+    // 15 s charge, blast, 4 shots at its lane after 10 s, lane change when hurt, phase 2 below 700; then
     // WitherBoss holds the bar, changes the music, attacks by its ray check and at random; its death wins.
     [Fact]
     public void The_wither_charges_blows_up_shoots_and_changes_lane_then_its_second_phase_attacks_and_its_death_wins()

@@ -77,7 +77,7 @@ public class InventoryTests : GameTest
 
     static int Sounds(string name) => SoundManager.Instance.audioSource.oneShots.Count(c => c.name == name);
 
-    // Job 27: drops fly to Steve and go onto their stacks or into the first empty slot; a full inventory takes nothing.
+    // Drops fly to Steve and go onto their stacks or into the first empty slot; a full inventory takes nothing.
     [Fact]
     public void Drops_go_onto_their_stacks_or_into_empty_slots_and_a_full_inventory_takes_nothing()
     {
@@ -113,7 +113,7 @@ public class InventoryTests : GameTest
         Assert.True(left == null);
     }
 
-    // Job 28: clicks on slots take, put, swap, stack (the rest stays in hand), halve and take one.
+    // Clicks on slots take, put, swap, stack (the rest stays in hand), halve and take one.
     [Fact]
     public void Slot_clicks_take_put_swap_stack_halve_and_take_one()
     {
@@ -148,7 +148,7 @@ public class InventoryTests : GameTest
         Holds(slots[12].iteminfo, Stuff.Type.empty, 0);
     }
 
-    // Job 28: the durability bar shows wear in green, yellow and red; a worn-out item is lost; the hotbar mirrors its slot.
+    // The durability bar shows wear in green, yellow and red; a worn-out item is lost; the hotbar mirrors its slot.
     [Fact]
     public void Durability_bars_follow_wear_a_worn_out_item_is_lost_and_the_hotbar_mirrors_its_slot()
     {
@@ -180,7 +180,7 @@ public class InventoryTests : GameTest
         Assert.Equal(0, mirror.image.color.a);
     }
 
-    // Job 28: pointing at a slot lights its own highlight and shows the item's tooltip, leaving hides both; the title
+    // Pointing at a slot lights its own highlight and shows the item's tooltip, leaving hides both; the title
     // bar drags the window.
     [Fact]
     public void Pointing_at_a_slot_highlights_it_shows_its_tooltip_and_the_title_bar_drags_the_window()
@@ -209,7 +209,7 @@ public class InventoryTests : GameTest
         Assert.Equal(new Vector3(400, 550, 0), Intro.instance.transform.position);
     }
 
-    // Job 29: selling the dragged item and a shift-clicked slot adds amount x value x durability share; buying
+    // Selling the dragged item and a shift-clicked slot adds amount x value x durability share; buying
     // spends the value and adds the item, and too little value buys nothing.
     [Fact]
     public void Selling_by_drag_and_by_shift_click_adds_value_and_buying_spends_it()
@@ -244,7 +244,7 @@ public class InventoryTests : GameTest
         Assert.Equal(("0", 0f), (Intro.instance.ValueText.text, Intro.instance.Bar.fillAmount));
     }
 
-    // Job 29: on level 1 the exchanger starts shut and shift-click sells nothing; its button opens it and the bag
+    // On level 1 the exchanger starts shut and shift-click sells nothing; its button opens it and the bag
     // shows the exchanger picture; a shop slot shows its item, its price and a tooltip with the price.
     [Fact]
     public void The_exchanger_starts_shut_on_level_1_and_its_button_opens_it()

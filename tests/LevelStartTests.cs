@@ -50,7 +50,7 @@ public class LevelStartTests : GameTest
         return dave;
     }
 
-    // Job 10: Dave talks on a level not yet passed; the camera's animation events then run the card choice and
+    // Dave talks on a level not yet passed; the camera's animation events then run the card choice and
     // the start, and the objects waiting for the start or for their time show.
     [Fact]
     public void Dave_talks_then_the_camera_events_run_the_start_and_objects_show_on_time()
@@ -142,7 +142,7 @@ public class LevelStartTests : GameTest
         Assert.True(dave.CameraAnimator.GetBool("CardOver"));
     }
 
-    // Job 11: cards for several plants are chosen from PlantsData up to MaxCardAmount (reached once), given back
+    // Cards for several plants are chosen from PlantsData up to MaxCardAmount (reached once), given back
     // by a second click or through the slot card; NumOrder moves and picks with the pad; the start button ends it.
     [Fact]
     public void Cards_are_chosen_up_to_the_limit_given_back_and_the_start_button_ends_the_choice()
@@ -199,7 +199,7 @@ public class LevelStartTests : GameTest
         Assert.Equal(6, SlotCards(level).Length);
     }
 
-    // Job 12: CreateGrid lays its cells; a chosen card and a click on a free cell plant its plant 0.5 above the
+    // CreateGrid lays its cells; a chosen card and a click on a free cell plant its plant 0.5 above the
     // cell, spend its sun and restart its cooldown; the planted cell then refuses another plant.
     [Fact]
     public void A_chosen_card_plants_on_a_free_cell_and_the_planted_cell_refuses()

@@ -4,7 +4,7 @@ using Xunit;
 
 public class MonsterTests : GameTest
 {
-    // Job 17: a monster is hurt, dies at 0, counts as killed and drops its items, which Steve picks up.
+    // A monster is hurt, dies at 0, counts as killed and drops its items, which Steve picks up.
     [Fact]
     public void A_monster_is_hurt_dies_counts_as_killed_and_drops_its_items()
     {
@@ -32,7 +32,7 @@ public class MonsterTests : GameTest
         Assert.InRange(picked.ItemAmount, 1, 3);
     }
 
-    // Job 17 rules: fire (5 s, not AntiFire), magma, soul sand, soul damage (10 s), a step, Invincible, Enemy_ForEnderman.
+    // Fire (5 s, not AntiFire), magma, soul sand, soul damage (10 s), a step, Invincible, Enemy_ForEnderman.
     [Fact]
     public void Fire_magma_soul_sand_soul_damage_and_steps_act_on_a_monster()
     {
@@ -77,7 +77,7 @@ public class MonsterTests : GameTest
         Assert.Equal((22, 1f, 1f), (burning.Health, Speed(soul.gameObject), soul.GetComponent<Animator>().speed));
     }
 
-    // Job 18: each walker stops at a plant, hurts it through its attack (an animation event; a zombie bites by its
+    // Each walker stops at a plant, hurts it through its attack (an animation event; a zombie bites by its
     // AttackBox) and goes on when it is gone (below 0); it stops at the player and hurts him.
     [Fact]
     public void Each_walker_stops_at_a_plant_and_the_player_and_hurts_them()
@@ -135,7 +135,7 @@ public class MonsterTests : GameTest
         Assert.True(plant == null && zombie[0].transform.position.x > at + 0.2f);
     }
 
-    // Job 18 rules: piglins spare a player in a gold helmet unless brute or hated (he hits them); a pigman he hits turns
+    // Piglins spare a player in a gold helmet unless brute or hated (he hits them); a pigman he hits turns
     // on him; a slime splits as it dies; an enderman leaves its lane when a pea comes near.
     [Fact]
     public void Piglins_spare_gold_pigmen_anger_slimes_split_endermen_jump_lanes()
@@ -184,7 +184,7 @@ public class MonsterTests : GameTest
         Assert.Equal((health - 2, 50), (level.steve.Health, plant.Health));
     }
 
-    // Job 19: a ghast fires at the nearest in its lane, the blast hurts around; a blaze's fireballs hurt, burn, light TNT.
+    // A ghast fires at the nearest in its lane, the blast hurts around; a blaze's fireballs hurt, burn, light TNT.
     [Fact]
     public void Ghasts_and_blazes_fireballs_hurt_burn_and_light_tnt()
     {
@@ -211,7 +211,7 @@ public class MonsterTests : GameTest
         Assert.Equal("Untagged", tnt.tag);
     }
 
-    // Job 20: a creeper blows up (EnableBox) at a plant: the blast hurts around but obsidian, lights TNT, or cells.
+    // A creeper blows up (EnableBox) at a plant: the blast hurts around but obsidian, lights TNT, or cells.
     [Fact]
     public void Creepers_blow_up_at_a_plant_and_fire_creepers_set_cells_alight()
     {
@@ -238,7 +238,7 @@ public class MonsterTests : GameTest
         Assert.Equal(2, level.manager.MonsterKillCount);
     }
 
-    // Job 21: in the "Atalas" scene monsters stand still, the big mushroom does not shoot; they go when a level starts.
+    // In the "Atalas" scene monsters stand still, the big mushroom does not shoot; they go when a level starts.
     [Fact]
     public void In_the_atlas_monsters_and_plants_stand_still_till_a_level_starts()
     {

@@ -8,7 +8,7 @@ using Xunit;
 
 public class OverworldTests : GameTest
 {
-    // Job 8: keys and joystick (by its curve) walk, turn and jump Steve (at a step, not a wall); footsteps by block;
+    // Keys and joystick (by its curve) walk, turn and jump Steve (at a step, not a wall); footsteps by block;
     // the camera follows; the saved place comes back till CleanData.
     [Fact]
     public void Steve_walks_jumps_a_step_and_is_put_back_where_he_was_saved()
@@ -49,7 +49,7 @@ public class OverworldTests : GameTest
         Assert.True(Near(fresh.transform.position, Vector3.zero));
     }
 
-    // Job 9: at LevelNow 3 the level 5 portal hides; the Nether one takes Steve after its first second only, and he walks there.
+    // At LevelNow 3 the level 5 portal hides; the Nether one takes Steve after its first second only, and he walks there.
     [Fact]
     public void An_unlocked_portal_entered_after_its_first_second_loads_its_select_scene()
     {
@@ -73,7 +73,7 @@ public class OverworldTests : GameTest
         Assert.True(there.transform.position.z < -1);
     }
 
-    // Job 9: a tree shows its level UI near Steve, closes it as he goes and loads its level; AppearWhen; PortalAnim.
+    // A tree shows its level UI near Steve, closes it as he goes and loads its level; AppearWhen; PortalAnim.
     [Fact]
     public void Trees_show_their_level_near_Steve_and_load_it()
     {

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
-// Jobs 24 to 26: Steve's items, his health and armour, the camera. Steve stands at (20, 5, 12) facing +z, so the
+// Steve's items, his health and armour, the camera. Steve stands at (20, 5, 12) facing +z, so the
 // grid cell in front of him is (20, 14); the right mouse button uses the held item.
 public class PlayerTests : GameTest
 {
@@ -317,7 +317,7 @@ public class PlayerTests : GameTest
         Assert.False(piglin.PlayerWearGold);
     }
 
-    // Job 33: keys walk Steve at MoveSpeed with the Run animation, turning where he goes; with phone control the
+    // Keys walk Steve at MoveSpeed with the Run animation, turning where he goes; with phone control the
     // Always object's joystick walks him through InputCenter's curve.
     [Fact]
     public void Steve_walks_the_level_by_keys_and_by_the_joystick()
@@ -379,7 +379,7 @@ public class PlayerTests : GameTest
         Assert.Equal(2, SoundManager.Instance.audioSource.oneShots.FindAll(c => c == shift.ka).Count);
     }
 
-    // Job 34: ResetP puts Steve back at StartPos. Job 35: the animation events that clips send do what they say.
+    // ResetP puts Steve back at StartPos; the animation events that clips send do what they say.
     [Fact]
     public void ResetP_puts_Steve_back_and_animation_events_act()
     {

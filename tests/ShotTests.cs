@@ -41,7 +41,7 @@ public class ShotTests : GameTest
         return ball;
     }
 
-    // Job 22: a block cracks as it is hurt and lights up while aimed at; TNT lit by flint, fire, a blaze fireball or a
+    // A block cracks as it is hurt and lights up while aimed at; TNT lit by flint, fire, a blaze fireball or a
     // blast jumps and drops its tag; its Boom hurts around it for a moment, lights the next TNT, shakes the camera; a
     // plant burns down.
     [Fact]
@@ -89,7 +89,7 @@ public class ShotTests : GameTest
         Assert.True(burning == null);
     }
 
-    // Job 23, plants' shots: peas (fire peas through fire: 1.5x unless fire-proof), BulletM, the flame, AttackBoxForSb,
+    // Plants' shots: peas (fire peas through fire: 1.5x unless fire-proof), BulletM, the flame, AttackBoxForSb,
     // the lobbed burning pumpkin and the Gaster Blaster's light hurt monsters and go; fire burns and removes drops.
     [Fact]
     public void Plant_shots_hurt_monsters_and_go_and_fire_burns()
@@ -141,7 +141,7 @@ public class ShotTests : GameTest
         Assert.True(gb == null);
     }
 
-    // Job 23, monsters' shots: arrows hurt the plant or Steve they meet, Steve's arrow a monster; a ghast's fireball
+    // Monsters' shots: arrows hurt the plant or Steve they meet, Steve's arrow a monster; a ghast's fireball
     // blows up on a plant, sparing obsidian; the sword sends a fireball and a wither skull back onto the ghast.
     [Fact]
     public void Monster_shots_hurt_plants_and_Steve_and_the_sword_sends_fireballs_back()
@@ -215,7 +215,7 @@ public class ShotTests : GameTest
         Assert.True(anim.GetBool("Shoot"));
     }
 
-    // Job 23, bosses' attacks: the giant's strike and dash, the chainsaw man and the wither's light hurt plants, monsters
+    // Bosses' attacks: the giant's strike and dash, the chainsaw man and the wither's light hurt plants, monsters
     // and Steve but not their boss, and go; fire on the Guide brings the MealWall, which hurts Steve once past him.
     [Fact]
     public void Boss_attacks_hurt_all_but_their_boss_and_go()

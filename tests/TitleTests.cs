@@ -57,7 +57,7 @@ public class TitleTests : GameTest
 
     static void MouseOver(Vector3 world) => Input.SetMousePosition(ScreenPointOf(world));
 
-    // Job 1: the first visit over "start" sets LevelNow 1 and saves it for the next start; a click loads that
+    // The first visit over "start" sets LevelNow 1 and saves it for the next start; a click loads that
     // level, or in Debug the select scene of the saved world.
     [Fact]
     public void Start_game_saves_the_first_visit_and_loads_the_level_or_the_chosen_world()
@@ -84,7 +84,7 @@ public class TitleTests : GameTest
         Assert.Equal("Select_Nether", SceneManager.GetActiveScene().name);
     }
 
-    // Job 2: "options" opens the panel; the frame-rate label follows each band of the slider and Apply sets it;
+    // "options" opens the panel; the frame-rate label follows each band of the slider and Apply sets it;
     // once the panel is closed Apply changes nothing.
     [Fact]
     public void Options_open_label_and_apply_each_frame_rate_band_and_close()
@@ -114,7 +114,7 @@ public class TitleTests : GameTest
         Assert.Equal(20, Application.targetFrameRate);
     }
 
-    // Job 3: "reset save" asks first; ShutoffUI says no, Clean sets LevelNow 1 and clears the saves.
+    // "reset save" asks first; ShutoffUI says no, Clean sets LevelNow 1 and clears the saves.
     [Fact]
     public void Reset_save_asks_then_clears_the_saves_or_is_called_off()
     {
@@ -151,7 +151,7 @@ public class TitleTests : GameTest
     static (int, int, FilterMode)? SkinOn(SkinnedMeshRenderer layer) =>
         layer.material.textures.TryGetValue("_MainTex", out var t) && t is Texture2D png ? (png.width, png.height, png.filterMode) : null;
 
-    // Job 4: MainSystem makes the skin folder and shows its path; skin/steve.png goes on the player's layers (none
+    // MainSystem makes the skin folder and shows its path; skin/steve.png goes on the player's layers (none
     // while the file is not there); the slim or wide model is put on the player and kept for the next start.
     [Fact]
     public void Skin_file_and_slim_model_go_on_the_player_and_the_choice_is_kept()
@@ -184,7 +184,7 @@ public class TitleTests : GameTest
         Assert.Equal(Color.green, main.ButtonImage[0].color);
     }
 
-    // Job 5: the sliders set the volumes, the throttles open and close with time, the music changes track, and the
+    // The sliders set the volumes, the throttles open and close with time, the music changes track, and the
     // Nether's sounds play at random intervals.
     [Fact]
     public void Sound_volumes_throttles_music_and_nether_sounds()
@@ -252,7 +252,7 @@ public class TitleTests : GameTest
         return raised && !flag();
     }
 
-    // Job 6: keys, axes and buttons become InputCenter's flags (pad use keeps ConnectJoyStick 10 s); the phone attack
+    // Keys, axes and buttons become InputCenter's flags (pad use keeps ConnectJoyStick 10 s); the phone attack
     // button shows only in a started level; WhenSelectF hides while choosing; the hotbar and the joystick move.
     [Fact]
     public void Input_flags_pad_phone_button_hotbar_and_joystick()
@@ -318,7 +318,7 @@ public class TitleTests : GameTest
         return sun.transform;
     }
 
-    // Job 7: the "Always" object outlives a scene load and a second one, from coming back to the title, goes while the
+    // The "Always" object outlives a scene load and a second one, from coming back to the title, goes while the
     // kept one's parts answer; LightManager turns the sun, from a random start with IsRandomTime.
     [Fact]
     public void Always_object_lasts_alone_and_the_sun_turns()

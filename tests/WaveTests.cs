@@ -34,7 +34,7 @@ public class WaveTests : GameTest
 
     static Setting.SettingData Saved() => JsonUtility.FromJson<Setting.SettingData>(SaveSystem.LoadByPref("Setting"));
 
-    // Job 13: waves come on time and on kills, each spends its value (raised in hard mode) on the pool,
+    // Waves come on time and on kills, each spends its value (raised in hard mode) on the pool,
     // MobSpawner adds monsters on the big waves, the banners show, and killing the last wave wins.
     [Fact]
     public void Waves_spend_their_value_on_time_and_on_kills_and_the_last_one_killed_wins()
@@ -121,7 +121,7 @@ public class WaveTests : GameTest
         Assert.Equal("Zombie(Clone)", Assert.Single(Enemies()).name);
     }
 
-    // Job 13, a boss level: it is not won while its boss lives; the boss's death wins it, raises and saves LevelNow.
+    // A boss level: it is not won while its boss lives; the boss's death wins it, raises and saves LevelNow.
     [Fact]
     public void A_boss_level_is_won_when_its_boss_dies()
     {
@@ -145,7 +145,7 @@ public class WaveTests : GameTest
         Assert.Equal(11, Saved().LevelNow);
     }
 
-    // Job 14: a monster that walks past x 25.6 loses the level: time stops, the lose panel shows, the bag locks.
+    // A monster that walks past x 25.6 loses the level: time stops, the lose panel shows, the bag locks.
     [Fact]
     public void A_monster_past_the_house_loses_the_level_and_locks_the_bag()
     {
@@ -196,7 +196,7 @@ public class WaveTests : GameTest
 
     static string TextOf(Transform panel, string path) => panel.Find(path).GetComponent<Text>().text;
 
-    // Job 15: the win screen describes the won plant (or its own name and text) and shows its card; the prize
+    // The win screen describes the won plant (or its own name and text) and shows its card; the prize
     // is picked by a click only once it may be; the buttons load the select scene and the title.
     [Fact]
     public void The_win_screen_shows_the_won_plant_its_prize_is_picked_and_its_buttons_load_the_scenes()
@@ -247,7 +247,7 @@ public class WaveTests : GameTest
         Assert.Equal(0, SceneManager.GetActiveScene().buildIndex);
     }
 
-    // Job 16: the cart starts when a monster reaches it, drives down its lane removing each monster with its
+    // The cart starts when a monster reaches it, drives down its lane removing each monster with its
     // drops and kill count, passes the boss and the next lane by, and goes at the end of the lawn.
     [Fact]
     public void The_lawn_cart_clears_its_lane_but_not_the_boss_and_goes()
