@@ -27,12 +27,12 @@ public class Enderman_JudgeBullet : MonoBehaviour
             {
                 
                 SoundManager.Instance.audioSource.PlayOneShot(Portal[0]);
-                Invoke("AAAA", 0.1f);
+                Invoke("PlaySecondPortalSound", 0.1f);
                 SoundManager.Instance.PortalTimer = Time.time;
             }
         }
     }
-    public void AAAA()
+    public void PlaySecondPortalSound()
     {
         SoundManager.Instance.audioSource.PlayOneShot(Portal[1]);
     }
