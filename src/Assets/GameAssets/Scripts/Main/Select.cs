@@ -17,13 +17,13 @@ public class Select : MonoBehaviour
     {
         if (!Setting.Instance.IsSetting)
         {
+            for (int i = 0; i < Lights.Length; i++)
+            {
+                Lights[i].SetActive(false);
+            }
             RaycastHit hit;
             if (Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hit))
             {
-                for (int i = 0; i < Lights.Length; i++)
-                {
-                    Lights[i].SetActive(false);
-                }
                 if (hit.collider.name == "Collider_StartGame")
                 {
                     Lights[0].SetActive(true);
@@ -68,13 +68,6 @@ public class Select : MonoBehaviour
                     {
                         UI.SetActive(true);
                     }
-                }
-            }
-            else
-            {
-                for (int i = 0; i < Lights.Length; i++)
-                {
-                    Lights[i].SetActive(false);
                 }
             }
         }
